@@ -1,6 +1,7 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using DRAVATRO_LayerWindow;
 
 /// <summary>
 /// Map marker for one location. It shows the state of its adventure and, while the adventure is

@@ -51,7 +51,7 @@ public class AdventureWindow : Window {
 		{
 			// Only an empty slot, or one whose adventure is complete, takes a new adventure.
 			// Tutorial adventures are shown only through ResetLocationsForTuto.
-			if (m_Indicators[(int)adv.m_Location].CurrentAdventure == null || m_Indicators[(int)adv.m_Location].CurrentAdventure.m_State == AdventureState.Complete)
+			if (m_Indicators[(int)adv.m_Location].CurrentAdventure == null || m_Indicators[(int)adv.m_Location].CurrentAdventure.m_State == Adventure.State.Completed)
 			{
 				if (!adv.m_TutorialAdv)
 				{

@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SBK_LayerWindow;
-using SBK_Audio;
+using DRAVATRO_LayerWindow;
+using DRAVATRO_Audio;
 
 /// <summary>
 /// Spawn weights for one difficulty, split into three dragon level bands: up to 4, 5 to 7, and 8

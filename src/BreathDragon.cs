@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SBK_LayerWindow;
-using SBK_Audio;
+using DRAVATRO_LayerWindow;
+using DRAVATRO_Audio;
 
 public class BreathDragon : BaseDragon
 {

@@ -3,8 +3,8 @@ using UnityEngine.EventSystems;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SBK_LayerWindow;
-using SBK_Audio;
+using DRAVATRO_LayerWindow;
+using DRAVATRO_Audio;
 
 public class BreathGame: BaseTraining<BreathGame>
 {

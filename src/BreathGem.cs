@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System;
-using SBK_Audio;
+using DRAVATRO_Audio;
 
 /// <summary>
 /// Thrown target. It becomes InScene once seen, Finished once it leaves the view, and then returns

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DragonDatas;
+using static DragonDatas;
 using DRAVATRO_Audio;
 using TMPro;
 

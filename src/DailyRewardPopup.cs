@@ -90,8 +90,8 @@ public class DailyRewardPopup : Window
         m_CurrentFirstReward = UnityEngine.Random.Range(0, m_Rewards.Length);
         SetRewards();
 
-        m_Title.text = LocalizationManager.Instance.GetString(LocalizationDefine.LocID.id_NewDaily_Spin_Standard_Title);
-        m_Text.text = LocalizationManager.Instance.GetString(LocalizationDefine.LocID.id_DailyReward_Instruction01);
+        m_Title.text = LocalizationManager.Instance.GetString(LocID.id_NewDaily_Spin_Standard_Title);
+        m_Text.text = LocalizationManager.Instance.GetString(LocID.id_DailyReward_Instruction01);
 
         // The voice line is skipped while the daily-rewards tutorial is running.
         if (TutorialManager.Instance.m_CurrentState != TutorialState.DailyRewards)
@@ -129,7 +129,7 @@ public class DailyRewardPopup : Window
 
                 if (m_Speed > m_TopSpeed)
                 {
-                    m_Text.text = LocalizationManager.Instance.GetString(LocalizationDefine.LocID.id_DailyReward_Instruction02);
+                    m_Text.text = LocalizationManager.Instance.GetString(LocID.id_DailyReward_Instruction02);
                     m_BtnStop.disabled = false;
                     m_Speed = m_TopSpeed;
                     m_Started = false;

@@ -1,12 +1,11 @@
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DRAVATRO_LayerWindow;
-using Gameflow;
+using static Gameflow;
 using DRAVATRO_Audio;
 
 /// <summary>

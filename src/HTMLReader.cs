@@ -55,17 +55,12 @@ public class HTMLReader
 	}
 		
 	/// <summary>
-	/// Creates the HTTP request through the creator type found by reflection rather than through
-	/// WebRequest.Create.
+	/// Creates the HTTP request through WebRequest.CreateHttp: the Mono creator type that was
+	/// looked up by name does not exist on .NET.
 	/// </summary>
 	private static HttpWebRequest CreateWebRequest(Uri uri)  
 	{
-		Type t = Type.GetType("System.Net.HttpRequestCreator, System, Version=4.0.0.0," +
-		                      "Culture=neutral, PublicKeyToken=b77a5c561934e089");
-		
-		var creator = Activator.CreateInstance(t, true) as IWebRequestCreate;
-		
-		return creator.Create(uri) as HttpWebRequest;
+		return WebRequest.CreateHttp(uri);
 	}
 
 	/// <summary>

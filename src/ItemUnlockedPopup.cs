@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class ItemUnlockedPopup : SBK_LayerWindow.Window
+public class ItemUnlockedPopup : DRAVATRO_LayerWindow.Window
 {
     // Header
     [Header("Item Unlocked Popup")]
@@ -37,9 +37,9 @@ public class ItemUnlockedPopup : SBK_LayerWindow.Window
         base.Awake();
 
         // The overlay is hidden while the popup is open and shown again in WindowClosed.
-        if (Singleton<SBK_LayerWindow.WindowManager>.Instance.GetWindow(SBK_LayerWindow.WindowID.ID.HUDWindow) != null)
+        if (Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.GetWindow(DRAVATRO_LayerWindow.WindowID.ID.HUDWindow) != null)
         {
-            (Singleton<SBK_LayerWindow.WindowManager>.Instance.GetWindow(SBK_LayerWindow.WindowID.ID.HUDWindow) as HUDWindow).Activate(false);
+            (Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.GetWindow(DRAVATRO_LayerWindow.WindowID.ID.HUDWindow) as HUDWindow).Activate(false);
         }
 
         // Only reward cell 4 yields an outfit; every other cell index yields a decoration.
@@ -157,11 +157,11 @@ public class ItemUnlockedPopup : SBK_LayerWindow.Window
     {
         // Refuses to queue a second popup while one is pending, and avoids touching the window
         // manager during shutdown.
-        if (m_LoadedCallback == null && !Singleton<SBK_LayerWindow.WindowManager>.IsDestroyed())
+        if (m_LoadedCallback == null && !Singleton<DRAVATRO_LayerWindow.WindowManager>.IsDestroyed())
         {
             m_LoadedCallback = ao_Callback;
 
-            Singleton<SBK_LayerWindow.WindowManager>.Instance.AddWindow(SBK_LayerWindow.WindowID.ID.ItemUnlockedPopup, null);
+            Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.AddWindow(DRAVATRO_LayerWindow.WindowID.ID.ItemUnlockedPopup, null);
 
             return true;
         }
@@ -173,9 +173,9 @@ public class ItemUnlockedPopup : SBK_LayerWindow.Window
     {
         base.WindowClosed();
 
-        if (Singleton<SBK_LayerWindow.WindowManager>.Instance.GetWindow(SBK_LayerWindow.WindowID.ID.HUDWindow) != null)
+        if (Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.GetWindow(DRAVATRO_LayerWindow.WindowID.ID.HUDWindow) != null)
         {
-            (Singleton<SBK_LayerWindow.WindowManager>.Instance.GetWindow(SBK_LayerWindow.WindowID.ID.HUDWindow) as HUDWindow).Activate(true);
+            (Singleton<DRAVATRO_LayerWindow.WindowManager>.Instance.GetWindow(DRAVATRO_LayerWindow.WindowID.ID.HUDWindow) as HUDWindow).Activate(true);
 
             // Runs only if the overlay window exists, right after it is shown again.
             HUDWindow.Instance.ActivateNewItemFX();

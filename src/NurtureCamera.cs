@@ -2,13 +2,7 @@ using System;
 using DRAVATRO_StateMachine;
 using UnityEngine.EventSystems;
 using UnityEngine;
-using DRAVATRO_Animation;
-using DORREVIK_Dragon;
-using DRAVATRO_Caching;
-using DRAVATRO_NotificationManager;
 using DRAVATRO_Audio;
-using Prime31;
-using DORREVIK_Manager;
 
 /// <summary>
 /// Keeps the camera following the dragon along x only, inside m_CamBounds. The camera and dragon

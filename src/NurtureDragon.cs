@@ -1,11 +1,8 @@
 using System;
-using DRAVATRO_Animation;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Prime31;
 using DRAVATRO_StateMachine;
 using DRAVATRO_Audio;
-using Prime31.ZestKit;
 
 /// <summary>
 /// Drives the nurture dragon through walk, poke, rub, feed and eager states. The walk only moves

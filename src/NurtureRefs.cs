@@ -1,5 +1,3 @@
-using DRAVATRO_Animation;
-using DORREVIK_Manager;
 using DRAVATRO_Audio;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DRAVATRO_Analytics;
 using DRAVATRO_Audio;
 using TMPro;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
-using TutorialAction = BaseTutorial.TutorialAction;
-using StateMachineCallback = SBK_StateMachine.StateMachine.StateMachineCallback ;
-using CallbackType = SBK_StateMachine.StateMachine.CallbackType ;
+using StateMachineCallback = DRAVATRO_StateMachine.StateMachine.StateMachineCallback ;
+using CallbackType = DRAVATRO_StateMachine.StateMachine.CallbackType ;
 
 /// <summary>
 /// Tutorial flow: state 2 shows the instruction and hand, state 3 the follow-up; the tutorial

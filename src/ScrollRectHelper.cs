@@ -37,7 +37,7 @@ public class ScrollRectHelper : MonoBehaviour, IEventSystemHandler, IBeginDragHa
     public bool m_EnableNextPrevious = false;	// Allow clicking on left/right to change to next/previous panel
 
     [Header("Sound")]
-    [Enum( typeof(SBK_Audio.AudioID_Global) )]
+    [Enum( typeof(DRAVATRO_Audio.AudioID_Global) )]
     public string m_SlideSound;
 
     [Header("DOTS")]
@@ -349,11 +349,11 @@ public class ScrollRectHelper : MonoBehaviour, IEventSystemHandler, IBeginDragHa
 
             // Find target panel
             if (m_ScrollRect.velocity.x > m_RecenterVelocityThreshold) {
-                Singleton<SBK_Audio.AudioManager>.Instance.Play( m_SlideSound, null );
+                Singleton<DRAVATRO_Audio.AudioManager>.Instance.Play( m_SlideSound, null );
                 targetPanel = Mathf.Clamp(Mathf.FloorToInt(CurrentApproxPanel()), 0, m_ItemCount - 1);
             }
             else if (m_ScrollRect.velocity.x < -m_RecenterVelocityThreshold) {
-                Singleton<SBK_Audio.AudioManager>.Instance.Play( m_SlideSound, null );
+                Singleton<DRAVATRO_Audio.AudioManager>.Instance.Play( m_SlideSound, null );
                 targetPanel = Mathf.Clamp(Mathf.CeilToInt(CurrentApproxPanel()), 0, m_ItemCount - 1);
             }
             else {

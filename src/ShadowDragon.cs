@@ -1,5 +1,4 @@
 using System.Linq;
-using DRAVATRO_Caching;
 using UnityEngine;
 
 public class ShadowDragon : GameItem {

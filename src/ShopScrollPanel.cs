@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using DRAVATRO_LayerWindow;
-using DRAVATRO_Analytics;
 
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using DRAVATRO.GameWindow;
 
 /// <summary>
 /// One shop entry, bought with real money. Dragons with a gem price also offer a gem purchase.

@@ -1,4 +1,3 @@
-using DORREVIK_Manager;
 using UnityEngine;
 
 [ExecuteInEditMode]
