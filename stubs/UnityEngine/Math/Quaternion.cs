@@ -54,7 +54,7 @@ namespace UnityEngine
 		static float Wrap(float i_Deg)
 		{
 			i_Deg %= 360f;
-			return i_Deg < 0f ? i_Deg + 360f : i_Deg;
+			return i_Deg < 0f ? i_Deg + 360f : i_Deg + 0f;
 		}
 
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
