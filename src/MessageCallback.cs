@@ -1,0 +1,3 @@
+public delegate void MessageCallback();
+
+public delegate void MessageCallback<T>(T i_Value);
