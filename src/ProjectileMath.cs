@@ -11,8 +11,8 @@ public static class ProjectileMath
 		float l_Gravity = -Physics.gravity.y;
 		float l_Rise = Mathf.Max(i_Height - i_From.y, 0f);
 		float l_Fall = Mathf.Max(i_Height - i_To.y, 0f);
-		float l_Up = Mathf.Sqrt(2f * l_Gravity * l_Rise);
-		float l_Time = (l_Up + Mathf.Sqrt(2f * l_Gravity * l_Fall)) / l_Gravity;
+		float l_Up = System.MathF.Sqrt(2f * l_Gravity * l_Rise);
+		float l_Time = (l_Up + System.MathF.Sqrt(2f * l_Gravity * l_Fall)) / l_Gravity;
 
 		Vector3 l_Velocity = (i_To - i_From) / l_Time;
 		l_Velocity.y = l_Up;
