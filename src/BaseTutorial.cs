@@ -92,9 +92,13 @@ public class BaseTutorial : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The open popup, or a new one when there is none or it is closing.
+	/// </summary>
 	private TutorialPopup GetPopup()
 	{
-		if (WindowManager.Instance.GetWindow(WindowID.ID.TutorialPopup) == null)
+		Window l_Popup = WindowManager.Instance.GetWindow(WindowID.ID.TutorialPopup);
+		if (l_Popup == null || l_Popup.m_WindowState >= Window.WindowState.Closing)
 		{
 			WindowManager.Instance.AddWindow(WindowID.ID.TutorialPopup);
 		}
