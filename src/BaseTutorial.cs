@@ -34,7 +34,10 @@ public class BaseTutorial : MonoBehaviour
 
 	protected void FinishTutorial()
 	{
-		Singleton<TutorialManager>.Instance.StopTutorial(true);
+		if (IsRunning())
+		{
+			Singleton<TutorialManager>.Instance.StopTutorial(true);
+		}
 	}
 
 	/// <summary>
@@ -51,7 +54,10 @@ public class BaseTutorial : MonoBehaviour
 
 	protected void EndPause()
 	{
-		m_SM.SetState(m_StateAfterPause);
+		if (IsRunning())
+		{
+			m_SM.SetState(m_StateAfterPause);
+		}
 	}
 
 	protected bool IsPaused()
@@ -90,6 +96,14 @@ public class BaseTutorial : MonoBehaviour
 		{
 			l_Popup.HideHand();
 		}
+	}
+
+	/// <summary>
+	/// False once stopped: the component lingers until the end of the frame.
+	/// </summary>
+	private bool IsRunning()
+	{
+		return Singleton<TutorialManager>.Instance.GetTutorial() == this;
 	}
 
 	/// <summary>

@@ -89,7 +89,6 @@ public class TutorialManager : Singleton<TutorialManager>
 		if (m_Tutorial != null)
 		{
 			Debuger.Log("[tutorial] " + m_State + (i_Completed ? " completed" : " stopped"));
-			m_Tutorial.CancelInvoke();
 			Destroy(m_Tutorial);
 			m_Tutorial = null;
 			if (WindowManager.Exists())
