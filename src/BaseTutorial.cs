@@ -34,7 +34,10 @@ public class BaseTutorial : MonoBehaviour
 
 	protected void FinishTutorial()
 	{
-		Singleton<TutorialManager>.Instance.StopTutorial(true);
+		if (IsRunning())
+		{
+			Singleton<TutorialManager>.Instance.StopTutorial(true);
+		}
 	}
 
 	/// <summary>
@@ -51,7 +54,10 @@ public class BaseTutorial : MonoBehaviour
 
 	protected void EndPause()
 	{
-		m_SM.SetState(m_StateAfterPause);
+		if (IsRunning())
+		{
+			m_SM.SetState(m_StateAfterPause);
+		}
 	}
 
 	protected bool IsPaused()
@@ -92,9 +98,21 @@ public class BaseTutorial : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// False once stopped: the component lingers until the end of the frame.
+	/// </summary>
+	private bool IsRunning()
+	{
+		return Singleton<TutorialManager>.Instance.GetTutorial() == this;
+	}
+
+	/// <summary>
+	/// The open popup, or a new one when there is none or it is closing.
+	/// </summary>
 	private TutorialPopup GetPopup()
 	{
-		if (WindowManager.Instance.GetWindow(WindowID.ID.TutorialPopup) == null)
+		Window l_Popup = WindowManager.Instance.GetWindow(WindowID.ID.TutorialPopup);
+		if (l_Popup == null || l_Popup.m_WindowState >= Window.WindowState.Closing)
 		{
 			WindowManager.Instance.AddWindow(WindowID.ID.TutorialPopup);
 		}
