@@ -6,10 +6,10 @@ namespace UnityEngine
 		internal GameObject m_GameObject;
 
 		public GameObject gameObject => m_GameObject;
-		public Transform transform => m_GameObject?.transform;
+		public Transform transform => m_GameObject.transform;
 		public override string name
 		{
-			get { return m_GameObject?.name; }
+			get { return m_GameObject.name; }
 			set { m_GameObject.name = value; }
 		}
 		public string tag
@@ -17,14 +17,18 @@ namespace UnityEngine
 			get { return m_GameObject.tag; }
 			set { m_GameObject.tag = value; }
 		}
-		public bool CompareTag(string i_Tag) => m_GameObject.CompareTag(i_Tag);
+
+		public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+		public Component GetComponent(System.Type type) => m_GameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
+		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-		public void SendMessage(string i_Name) => m_GameObject.SendMessage(i_Name);
-		public void SendMessage(string i_Name, object i_Value) => m_GameObject.SendMessage(i_Name, i_Value);
+		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
+		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -34,8 +38,19 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get { return m_Enabled; }
-			set { m_Enabled = value; }
+			set
+			{
+				if (m_Enabled != value)
+				{
+					m_Enabled = value;
+					if (this is MonoBehaviour l_Behaviour)
+					{
+						Player.Enabled(l_Behaviour);
+					}
+				}
+			}
 		}
+
 		public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
 	}
 }
