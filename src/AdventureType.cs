@@ -1,0 +1,7 @@
+public enum AdventureType
+{
+	Collect,
+	Explore,
+	Meet,
+	Rescue
+}

@@ -1,0 +1,10 @@
+public enum DailyRewardType
+{
+	DailySpin,
+	SuperDailySpin,
+	Fashion,
+	Landscaping,
+	HalfEgg,
+	FullEgg,
+	SpinItem
+}

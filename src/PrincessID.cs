@@ -1,0 +1,10 @@
+public enum PrincessID
+{
+	AppleWhite,
+	DarlingCharming,
+	HollyOHair,
+	MadelineHatter,
+	RavenQueen,
+	PoppyOHair,
+	MelodyPiper
+}

@@ -1,0 +1,5 @@
+public enum SpecialOccasion
+{
+	None = 0,
+	Halloween
+}
