@@ -26,7 +26,14 @@ namespace UnityEngine
 		static readonly JsonDocumentOptions s_Json = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
 		static Dictionary<string, Type> s_Types;
 
-		internal static object New(Type i_Type) => i_Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null ? Activator.CreateInstance(i_Type, true) : RuntimeHelpers.GetUninitializedObject(i_Type);
+		// Through a constructor callable without arguments (optional or params ones included, as AnimationCurve's), else zeroed.
+		internal static object New(Type i_Type)
+		{
+			ConstructorInfo l_Constructor = i_Type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(i_Constructor => i_Constructor.GetParameters().Length)
+				.FirstOrDefault(i_Constructor => i_Constructor.GetParameters().All(i_Parameter => i_Parameter.IsOptional || i_Parameter.IsDefined(typeof(ParamArrayAttribute))));
+			return l_Constructor == null ? RuntimeHelpers.GetUninitializedObject(i_Type)
+				: l_Constructor.Invoke(l_Constructor.GetParameters().Select(i_Parameter => i_Parameter.IsOptional ? i_Parameter.DefaultValue : Array.CreateInstance(i_Parameter.ParameterType.GetElementType(), 0)).ToArray());
+		}
 
 		static bool Stub(Type i_Type) => i_Type.Assembly == typeof(Object).Assembly;
 
