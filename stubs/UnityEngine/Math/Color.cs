@@ -21,10 +21,8 @@ namespace UnityEngine
 		public static Color green => new Color(0f, 1f, 0f);
 		public static Color blue => new Color(0f, 0f, 1f);
 		public static Color white => new Color(1f, 1f, 1f);
-		public static Color black => new Color(0f, 0f, 0f);
 		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
 		public static Color magenta => new Color(1f, 0f, 1f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
 		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
 		public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);

@@ -20,16 +20,6 @@ namespace UnityEngine
 			set => m_M[row + column * 4] = value;
 		}
 
-		public static Matrix4x4 identity
-		{
-			get
-			{
-				Matrix4x4 l_M = new Matrix4x4();
-				l_M[0, 0] = l_M[1, 1] = l_M[2, 2] = l_M[3, 3] = 1f;
-				return l_M;
-			}
-		}
-
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 l_X = q * Vector3.right * s.x, l_Y = q * Vector3.up * s.y, l_Z = q * Vector3.forward * s.z;

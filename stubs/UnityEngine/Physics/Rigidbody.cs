@@ -6,7 +6,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public bool isKinematic;
-		public float mass = 1f;
 
 		public Vector3 position
 		{
@@ -20,17 +19,17 @@ namespace UnityEngine
 			set => transform.rotation = value;
 		}
 
-		// Only impulses are applied (they change velocity at once); continuous forces need a simulation.
+		// Only impulses are applied (they change velocity at once, unit mass); continuous forces need a simulation.
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (!isKinematic && mode == ForceMode.Impulse)
-				velocity += force / mass;
+				velocity += force;
 		}
 
 		public void AddTorque(Vector3 torque, ForceMode mode)
 		{
 			if (!isKinematic && mode == ForceMode.Impulse)
-				angularVelocity += torque / mass;
+				angularVelocity += torque;
 		}
 
 		// A body at rest sleeps; with no simulation, one that was pushed never comes back to rest.
