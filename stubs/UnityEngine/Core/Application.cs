@@ -48,13 +48,9 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Application.Log(LogType.Log, Text(message), "");
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Application.Log(LogType.Warning, Text(message), "");
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Application.Log(LogType.Error, Text(message), "");
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception exception) => Application.Log(LogType.Exception, $"{exception.GetType().Name}: {exception.Message}", exception.StackTrace ?? "");
-		public static void LogException(Exception exception, Object context) => LogException(exception);
 
 		static string Text(object i_Message) => i_Message?.ToString() ?? "Null";
 	}

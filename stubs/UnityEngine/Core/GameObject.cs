@@ -104,12 +104,6 @@ namespace UnityEngine
 			return l_Found.ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			T[] l_Found = GetComponentsInChildren<T>();
-			return l_Found.Length > 0 ? l_Found[0] : default;
-		}
-
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)

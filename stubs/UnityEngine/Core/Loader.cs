@@ -434,7 +434,7 @@ namespace UnityEngine
 			return l_Asset;
 		}
 
-		internal static T Instantiate<T>(T i_Original, Transform i_Parent, (Vector3, Quaternion)? i_Pose) where T : Object
+		internal static T Instantiate<T>(T i_Original) where T : Object
 		{
 			Dictionary<Object, Object> l_Map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject l_Source = i_Original as GameObject ?? (i_Original as Component)?.gameObject;
@@ -451,15 +451,6 @@ namespace UnityEngine
 			{
 				l_Transform.m_LocalPosition = l_Source.transform.position;
 				l_Transform.m_LocalRotation = l_Source.transform.rotation;
-			}
-			if (i_Pose is (Vector3 l_Position, Quaternion l_Rotation))
-			{
-				l_Transform.m_LocalPosition = l_Position;
-				l_Transform.m_LocalRotation = l_Rotation;
-			}
-			if (i_Parent != null)
-			{
-				l_Transform.SetParent(i_Parent, false);
 			}
 			Player.Enter(l_Clone);
 			return (T)l_Map[i_Original];

@@ -42,28 +42,26 @@ namespace UnityEngine
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => $"{name} ({GetType().FullName})";
 
-		public static void Destroy(Object i_Object) => Destroy(i_Object, 0f);
+		public static void Destroy(Object obj) => Destroy(obj, 0f);
 
-		public static void Destroy(Object i_Object, float i_Time)
+		public static void Destroy(Object obj, float t)
 		{
-			if (i_Object)
+			if (obj)
 			{
-				Player.s_Destroys.Add((i_Object, Time.time + i_Time));
+				Player.s_Destroys.Add((obj, Time.time + t));
 			}
 		}
 
-		public static void DontDestroyOnLoad(Object i_Target)
+		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject l_Object = i_Target as GameObject ?? (i_Target as Component)?.gameObject;
+			GameObject l_Object = target as GameObject ?? (target as Component)?.gameObject;
 			if (l_Object)
 			{
 				l_Object.transform.root.gameObject.m_Keep = true;
 			}
 		}
 
-		public static T Instantiate<T>(T i_Original) where T : Object => Loader.Instantiate(i_Original, null, null);
-		public static T Instantiate<T>(T i_Original, Transform i_Parent) where T : Object => Loader.Instantiate(i_Original, i_Parent, null);
-		public static T Instantiate<T>(T i_Original, Vector3 i_Position, Quaternion i_Rotation) where T : Object => Loader.Instantiate(i_Original, null, (i_Position, i_Rotation));
+		public static T Instantiate<T>(T original) where T : Object => Loader.Instantiate(original);
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
