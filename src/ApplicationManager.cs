@@ -1,5 +1,7 @@
+using DRAVATRO_LayerWindow;
+
 /// <summary>
-/// Application-wide settings of this build.
+/// Application-wide settings of this build, and the start: the first scene holds the managers.
 /// </summary>
 public class ApplicationManager : Singleton<ApplicationManager>
 {
@@ -17,5 +19,17 @@ public class ApplicationManager : Singleton<ApplicationManager>
 	{
 		m_DontDestroyOnLoad = true;
 		base.Awake();
+	}
+
+	/// <summary>
+	/// Leaves Loading for the dragon selector once every manager of the first scene is up.
+	/// </summary>
+	void Start()
+	{
+		LoadingWindow.m_NextState = Gameflow.GameState.MainMenu;
+		LoadingWindow.m_NextScene = SceneID.ID.ChooseCharacter;
+		LoadingWindow.m_NextWindow = WindowID.ID.ChooseCharacterWindow;
+		LoadingWindow.m_AddWindowBefore = true;
+		Singleton<WindowManager>.Instance.AddWindow(WindowID.ID.TransitionWindow);
 	}
 }
