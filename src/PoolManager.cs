@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Object pools keyed by prefab name. Instances are named after their key; a pooled one is
-/// inactive under this object, a handed out one is a scene root until PoolObject takes it back.
+/// inactive (where PoolObject found it: callers pool children while walking them by index), a
+/// handed out one is a scene root until PoolObject takes it back.
 /// </summary>
 public class PoolManager : Singleton<PoolManager>
 {
@@ -31,7 +32,9 @@ public class PoolManager : Singleton<PoolManager>
 		m_Registered[i_Name] = i_Prefab;
 		for(int l_I = 0; l_I < i_Count; ++l_I)
 		{
-			Store(Create(i_Name));
+			GameObject l_Object = Create(i_Name);
+			l_Object.transform.SetParent(transform);
+			Store(l_Object);
 		}
 	}
 
@@ -106,7 +109,6 @@ public class PoolManager : Singleton<PoolManager>
 	private void Store(GameObject i_Object)
 	{
 		i_Object.SetActive(false);
-		i_Object.transform.SetParent(transform);
 
 		List<GameObject> l_Pool;
 		if(!m_Pooled.TryGetValue(i_Object.name, out l_Pool))
