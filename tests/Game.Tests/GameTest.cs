@@ -33,6 +33,14 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// The game logged no error nor exception (the first is shown whole).
+	/// </summary>
+	protected void AssertNoErrors()
+	{
+		Assert.True(m_Errors.Count == 0, m_Errors.Count == 0 ? "" : m_Errors.Count + " errors, the first: " + m_Errors[0]);
+	}
+
+	/// <summary>
 	/// Starts the game from its first scene and runs until the selector is up.
 	/// </summary>
 	protected void Boot()

@@ -13,6 +13,6 @@ public class StartTests : GameTest
 		Assert.Equal(7, ChooseCharacterWindow.Instance.GetTotalPets());
 		Assert.Equal(50, DragonManager.Instance.Gems);
 		Assert.False(DragonManager.Instance.CurrentDragon.m_Hatched);
-		Assert.Empty(m_Errors);
+		AssertNoErrors();
 	}
 }
