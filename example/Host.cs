@@ -107,7 +107,8 @@ public class Host
 	}
 
 	/// <summary>
-	/// An object by name or path, as GameObject.Find takes it; inactive objects are looked up too.
+	/// An object by name or path, as GameObject.Find takes it; inactive objects are looked up too,
+	/// and an instance by its prefab's name (without "(Clone)").
 	/// </summary>
 	public static GameObject Find(string i_Name)
 	{
@@ -119,7 +120,7 @@ public class Host
 		foreach(Transform l_Transform in Resources.FindObjectsOfTypeAll<Transform>())
 		{
 			string l_Path = Path(l_Transform);
-			if(l_Transform.name == i_Name || l_Path.EndsWith("/" + i_Name))
+			if(l_Transform.name == i_Name || l_Transform.name == i_Name + "(Clone)" || l_Path.EndsWith("/" + i_Name))
 			{
 				return l_Transform.gameObject;
 			}
