@@ -35,6 +35,15 @@ namespace DRAVATRO_LayerWindow
 			}
 		}
 
+		// Shown again (the daily board is preloaded hidden under the selector): it is the top one.
+		protected virtual void OnEnable()
+		{
+			if(WindowManager.Exists())
+			{
+				WindowManager.Instance.ToTop(this);
+			}
+		}
+
 		protected virtual void Update()
 		{
 			if(m_WindowState == WindowState.Opening)

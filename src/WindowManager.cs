@@ -88,6 +88,14 @@ namespace DRAVATRO_LayerWindow
 			}
 		}
 
+		internal void ToTop(Window i_Window)
+		{
+			if(m_Windows.Remove(i_Window))
+			{
+				m_Windows.Add(i_Window);
+			}
+		}
+
 		internal void Unregister(Window i_Window)
 		{
 			m_Windows.Remove(i_Window);
