@@ -70,6 +70,15 @@ public class NurtureTests : GameTest, IDisposable
 	}
 
 	/// <summary>
+	/// Drags the fruit by the screen offset from it to the dragon, or by the given one.
+	/// </summary>
+	void DragFruit(string i_Fruit, Vector2? i_Offset = null)
+	{
+		Vector3 l_Offset = i_Offset ?? (Vector2)(Camera.main.WorldToScreenPoint(Dragon.Instance.transform.position) - Camera.main.WorldToScreenPoint(Host.Find(i_Fruit).transform.position));
+		Run("touch " + i_Fruit + " down\ntouch " + i_Fruit + " drag " + (int)l_Offset.x + " " + (int)l_Offset.y + "\ntouch " + i_Fruit + " up");
+	}
+
+	/// <summary>
 	/// Up the levels as the level-up popup does it, each XP gain completed at once.
 	/// </summary>
 	static void RaiseTo(int i_Level)
@@ -141,6 +150,7 @@ public class NurtureTests : GameTest, IDisposable
 		Run("send MessagePopup OnClick_Resume\nwait 0.1");
 		Assert.True(WindowManager.Instance.GetWindow(WindowID.ID.HUDWindow).gameObject.activeSelf);
 
+		// An XP gain saves.
 		DragonManager.Instance.AddXP(1);
 		Restart();
 		Assert.True(DragonManager.Instance.HasDragonHatched(DragonID.Braebyrn));
@@ -188,15 +198,6 @@ public class NurtureTests : GameTest, IDisposable
 		Assert.True(Triggered("Dragon", "RubSuccess"));
 		Assert.Equal(NurtureDragon.State.Rub, Nurture.CurrentState);
 		AssertNoErrors();
-	}
-
-	/// <summary>
-	/// Drags the fruit by the screen offset from it to the dragon, or by the given one.
-	/// </summary>
-	void DragFruit(string i_Fruit, Vector2? i_Offset = null)
-	{
-		Vector3 l_Offset = i_Offset ?? (Vector2)(Camera.main.WorldToScreenPoint(Dragon.Instance.transform.position) - Camera.main.WorldToScreenPoint(Host.Find(i_Fruit).transform.position));
-		Run("touch " + i_Fruit + " down\ntouch " + i_Fruit + " drag " + l_Offset.x + " " + l_Offset.y + "\ntouch " + i_Fruit + " up");
 	}
 
 	[Fact]
