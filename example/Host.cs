@@ -62,6 +62,9 @@ public class Host
 		case "send":
 			Send(Find(l_Args[1]), l_Args[2], l_Args.Length > 3 ? string.Join(" ", l_Args.Skip(3)) : null);
 			break;
+		case "set":
+			Set(Find(l_Args[1]), l_Args[2], l_Args[3]);
+			break;
 		case "touch":
 			Touch(Find(l_Args[1]), l_Args[2], Number(l_Args, 3, 0f), Number(l_Args, 4, 0f));
 			break;
@@ -149,17 +152,46 @@ public class Host
 			for(Type l_Type = l_Behaviour.GetType(); l_Type != null; l_Type = l_Type.BaseType)
 			{
 				MethodInfo l_Method = l_Type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(m => m.Name == i_Method && m.GetParameters().Length == 1);
+					.FirstOrDefault(m => m.Name == i_Method && m.GetParameters().Length >= 1 && m.GetParameters().Skip(1).All(p => p.IsOptional));
 				if(l_Method != null)
 				{
-					Type l_Param = l_Method.GetParameters()[0].ParameterType;
-					object l_Value = l_Param.IsEnum ? Enum.Parse(l_Param, i_Arg) : l_Param == typeof(string) ? i_Arg : Convert.ChangeType(i_Arg, l_Param, CultureInfo.InvariantCulture);
+					ParameterInfo[] l_Params = l_Method.GetParameters();
+					object l_Value = Value(l_Params[0].ParameterType, i_Arg);
+					if(l_Params.Length > 1)
+					{
+						// The optional rest at its defaults: what game code would call (WindowManager AddWindow <id>).
+						l_Method.Invoke(l_Behaviour, new object[] { l_Value }.Concat(l_Params.Skip(1).Select(p => p.DefaultValue)).ToArray());
+						return;
+					}
 					i_Object.SendMessage(i_Method, l_Value);
 					return;
 				}
 			}
 		}
 		i_Object.SendMessage(i_Method, i_Arg);
+	}
+
+	static object Value(Type i_Type, string i_Arg)
+	{
+		return i_Type.IsEnum ? Enum.Parse(i_Type, i_Arg) : i_Type == typeof(string) ? i_Arg : Convert.ChangeType(i_Arg, i_Type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// An inspector value: the public field of that name on the object's components (a boot-scene
+	/// value such as DragonManager's m_SpecialOccasion, set before the first frame).
+	/// </summary>
+	static void Set(GameObject i_Object, string i_Field, string i_Value)
+	{
+		foreach(Component l_Component in i_Object.GetComponents<Component>())
+		{
+			FieldInfo l_Field = l_Component.GetType().GetField(i_Field);
+			if(l_Field != null)
+			{
+				l_Field.SetValue(l_Component, Value(l_Field.FieldType, i_Value));
+				return;
+			}
+		}
+		throw new ArgumentException("no field " + i_Field + " on " + i_Object.name);
 	}
 
 	static void Broadcast(string i_Message, bool i_Value)

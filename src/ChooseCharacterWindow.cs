@@ -275,11 +275,11 @@ public class ChooseCharacterWindow : DRAVATRO_LayerWindow.Window
 			{
 				if(!Singleton<DragonManager>.Instance.PackActive(FashionPack.Halloween.ToString()))
 				{
-					m_ShopButton.SetActive(i_Show);
+					m_ShopButton_Special.SetActive(i_Show);
 				}
 				else
 				{
-					m_ShopButton_Special.SetActive(i_Show);
+					m_ShopButton.SetActive(i_Show);
 				}
 			} break;
 

@@ -38,6 +38,7 @@ namespace DRAVATRO_LayerWindow
 			SuperDailyRewardPopup,
 			TransitionWindow,
 			TutorialPopup,
+			UpdateAppPopup,
 			VideoWindow,
 			WaitPopup,
 		}

@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Linq;
+using DRAVATRO_LayerWindow;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 14: the Halloween occasion (job 30), the update-app popup (job 44), the back key and the
+/// debug keys left in the build (job 46).
+/// </summary>
+public class RemainingTests : GameTest, IDisposable
+{
+	public RemainingTests()
+	{
+		// Nobody answers there: a hatched dragon's daily check ends on the no-connection popup.
+		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
+	}
+
+	void IDisposable.Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
+		Dispose();
+	}
+
+	static Window Open(WindowID.ID i_ID)
+	{
+		return WindowManager.Instance.GetWindow(i_ID);
+	}
+
+	/// <summary>
+	/// The boot scene's occasion set to Halloween before the first frame; the pack, when asked, as
+	/// an earlier purchase left it in the save (loaded on the first frame).
+	/// </summary>
+	void BootOnHalloween(bool i_Pack)
+	{
+		m_Host.Boot();
+		DragonManager.Instance.m_SpecialOccasion = SpecialOccasion.Halloween;
+		m_Host.Wait(Host.FRAME);
+		if(i_Pack)
+		{
+			DragonManager.Instance.BuyPack(FashionPack.Halloween.ToString());
+		}
+		m_Host.Wait(1f);
+	}
+
+	/// <summary>
+	/// What the stand-ins print (Application.OpenURL) while the commands run.
+	/// </summary>
+	string Printed(string i_Commands)
+	{
+		TextWriter l_Old = Console.Out;
+		StringWriter l_Out = new StringWriter();
+		Console.SetOut(l_Out);
+		try
+		{
+			Run(i_Commands);
+		}
+		finally
+		{
+			Console.SetOut(l_Old);
+		}
+		return l_Out.ToString();
+	}
+
+	static int Value(string i_Piece)
+	{
+		return UnityEngine.Object.FindObjectsOfType<Collectable>().Where(c => c.gameObject.name == i_Piece).Sum(c => c.m_Value);
+	}
+
+	[Fact]
+	public void HalloweenSpawnsTheSpecialTree()
+	{
+		BootOnHalloween(false);
+		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1");
+		Assert.Equal("FruitTree_Halloween(Clone)", Host.Find("FruitTree").transform.GetChild(0).name);
+		AssertNoErrors();
+	}
+
+	[Theory]
+	[InlineData(false, ShopWindow.ShopCategory.Items)]
+	[InlineData(true, ShopWindow.ShopCategory.Dragons)]
+	public void HalloweenShowsTheSpecialShopButtonUntilThePackIsActive(bool i_Pack, ShopWindow.ShopCategory i_Category)
+	{
+		BootOnHalloween(i_Pack);
+		// The bio popup hides the HUD and brings it back.
+		Run("send ChooseCharacterWindow OnClickPrincess\nwait 2\nsend BioPopup OnClick_Close\nwait 2");
+		Assert.Equal(!i_Pack, ChooseCharacterWindow.Instance.m_ShopButton_Special.activeSelf);
+		Assert.Equal(i_Pack, ChooseCharacterWindow.Instance.m_ShopButton.activeSelf);
+
+		Run("send ChooseCharacterWindow OnClickShop");
+		Assert.Equal(i_Category, ShopWindow.m_CategoryToShow);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheUpdatePopupOpensTheStoreAndHoldsTheBackKey()
+	{
+		Boot();
+		WindowManager.Instance.AddWindow(WindowID.ID.UpdateAppPopup);
+		Assert.Contains("[url] market://details?id=com.example.game", Printed("send UpdateAppPopup OnClick_Resume"));
+
+		Run("back\nwait 0.1");
+		Assert.NotNull(Open(WindowID.ID.UpdateAppPopup));
+		Assert.Null(Open(WindowID.ID.ConfirmationPopup));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void BackClosesTheTopPopupOnly()
+	{
+		Boot();
+		Run("back\nwait 0.1");
+		Assert.NotNull(Open(WindowID.ID.ConfirmationPopup));
+
+		// The popup takes it; the selector under it does not ask again.
+		Run("back\nwait 0.1");
+		Assert.Null(Open(WindowID.ID.ConfirmationPopup));
+		Assert.NotNull(Open(WindowID.ID.ChooseCharacterWindow));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void KeysCAndVSpawnGemsAndXPInNurture()
+	{
+		Boot();
+		DragonManager.Instance.CurrentDragon.m_Hatched = true;
+		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5");
+
+		Run("key C\nwait 1.5\nkey V\nwait 1.5");
+		Assert.Equal(50, Value("Nurture_Gem"));
+		Assert.Equal(25, Value("Nurture_Orb"));
+		AssertNoErrors();
+	}
+}
