@@ -88,8 +88,9 @@ public class RemainingTests : GameTest, IDisposable
 		Assert.Equal(!i_Pack, ChooseCharacterWindow.Instance.m_ShopButton_Special.activeSelf);
 		Assert.Equal(i_Pack, ChooseCharacterWindow.Instance.m_ShopButton.activeSelf);
 
-		Run("send ChooseCharacterWindow OnClickShop");
-		Assert.Equal(i_Category, ShopWindow.m_CategoryToShow);
+		// The shop opens on that tab (its button disabled).
+		Run("send ChooseCharacterWindow OnClickShop\nwait 1");
+		Assert.True(Host.Find("ShopWindow/Tabs/" + i_Category).GetComponent<EventButton>().disabled);
 		AssertNoErrors();
 	}
 
