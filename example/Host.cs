@@ -32,6 +32,22 @@ public class Host
 		SceneManager.LoadScene("Boot");
 	}
 
+	/// <summary>
+	/// Quits the game (every object goes) and starts it again on the same save.
+	/// </summary>
+	public void Restart()
+	{
+		foreach(Transform l_Transform in Resources.FindObjectsOfTypeAll<Transform>())
+		{
+			if(l_Transform.parent == null)
+			{
+				Object.Destroy(l_Transform.gameObject);
+			}
+		}
+		Player.Frame(0f);
+		Boot();
+	}
+
 	public void Wait(float i_Seconds)
 	{
 		int l_Frames = Math.Max(1, (int)Math.Round(i_Seconds / FRAME));
@@ -56,6 +72,9 @@ public class Host
 		{
 		case "quit":
 			return false;
+		case "restart":
+			Restart();
+			break;
 		case "wait":
 			Wait(Number(l_Args, 1, FRAME));
 			break;
