@@ -158,8 +158,9 @@ public class DailyBoardCell : MonoBehaviour
 		}
 		
 		int currentCellIndex = DailyRewardManager.Instance.GetCurrentCellIndex();
-		// m_Index counts within a page of 15 cells. For example, index 3 on page 2 becomes 33.
-		int cellIndexAllPages = m_Index + popup.GetCurrentPage()*15;
+		// m_Index already counts over all pages, as the grid and LoadStamp read it (adding the page,
+		// still 1 before GoToPage, put every icon 15 cells off).
+		int cellIndexAllPages = m_Index;
 		
 		// Rewards before the current cell were already collected, so their effect starts in the
 		// stamped state.

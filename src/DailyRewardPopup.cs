@@ -245,10 +245,11 @@ public class DailyRewardPopup : Window
                 Vector3 pp = Vector3.zero;
                 pp.x = t.localPosition.x + speed;
 
-                // Within 2 units of the centre, the last step is exactly -x, so the centre display
-                // lands on 0. The reward follows 2 seconds later, and Invoke finds GiveReward by
-                // name.
-                if (Vector3.Distance(Vector3.zero, pp) < 2)
+                // Within one step of the centre, the last step is exactly -x, so the centre display
+                // lands on 0 (a fixed 2 units is less than a step at 30 fps, 5 units, and the display
+                // could swing round 0 for ever). The reward follows 2 seconds later, and Invoke finds GiveReward
+                // by name.
+                if (Vector3.Distance(Vector3.zero, pp) < Mathf.Abs(speed))
                 {
                     speed = -t.localPosition.x;
 
