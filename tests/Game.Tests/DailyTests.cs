@@ -104,8 +104,9 @@ public class DailyTests : GameTest, IDisposable
 		m_Host.Wait(4f);
 		ToSelector();
 		Restart();
-		EnterNurture();
+		string l_Printed = Printed("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 3");
 
+		Assert.Contains(" today is ", l_Printed);
 		Assert.False(BoardUp);
 		Assert.Null(Open(WindowID.ID.DailyRewardPopup));
 		Assert.Equal(1, DailyRewardManager.Instance.GetCurrentCellIndex());
@@ -175,6 +176,15 @@ public class DailyTests : GameTest, IDisposable
 	/// </summary>
 	string[][] Calls(string i_Commands, string i_Method)
 	{
+		string l_Call = "[android] com.Galdavo.UnityNotificationManager." + i_Method + "(";
+		return Printed(i_Commands).Split('\n').Where(l => l.StartsWith(l_Call)).Select(l => l.Substring(l_Call.Length).TrimEnd(')', '\r').Split(", ")).ToArray();
+	}
+
+	/// <summary>
+	/// What the game and the stand-ins print while the commands run.
+	/// </summary>
+	string Printed(string i_Commands)
+	{
 		TextWriter l_Old = Console.Out;
 		StringWriter l_Out = new StringWriter();
 		Console.SetOut(l_Out);
@@ -186,7 +196,6 @@ public class DailyTests : GameTest, IDisposable
 		{
 			Console.SetOut(l_Old);
 		}
-		string l_Call = "[android] com.Galdavo.UnityNotificationManager." + i_Method + "(";
-		return l_Out.ToString().Split('\n').Where(l => l.StartsWith(l_Call)).Select(l => l.Substring(l_Call.Length).TrimEnd(')', '\r').Split(", ")).ToArray();
+		return l_Out.ToString();
 	}
 }
