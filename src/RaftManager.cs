@@ -18,8 +18,9 @@ public class RaftManager : MonoBehaviour {
     private void Update() {
         GameObject toChange = null;
         float speed = RaftGame.Instance.CurrentSpeed();
+        // CurrentSpeed already carries the obstacle slow-down: applied once, as for the dragon.
         foreach (GameObject ob in m_Environments) {
-            ob.transform.position -= Vector3.forward * speed * Time.deltaTime * RaftGame.Instance.CurrentSpeedRatio();
+            ob.transform.position -= Vector3.forward * speed * Time.deltaTime;
             if (ob.transform.localPosition.z < -20) {
                 toChange = ob;
             }

@@ -27,8 +27,9 @@ public class RaftScroll : MonoBehaviour {
     private void Update() {
         GameObject toChange = null;
         float speed = RaftGame.Instance.CurrentSpeed() * m_Speed;
+        // CurrentSpeed already carries the obstacle slow-down: applied once, as for the dragon.
         foreach (GameObject ob in m_Environments) {
-            ob.transform.position -= Vector3.forward * speed * Time.deltaTime * RaftGame.Instance.CurrentSpeedRatio();
+            ob.transform.position -= Vector3.forward * speed * Time.deltaTime;
             if (ob.transform.localPosition.z < m_Limit) {
                 toChange = ob;
             }
