@@ -1,0 +1,118 @@
+using System;
+using DRAVATRO_LayerWindow;
+using Xunit;
+
+/// <summary>
+/// Adventures (issue 11, jobs 31-34): the map from Nurture, an offer started, ended by its time or
+/// skipped with gems, its XP collected. An adventure ends on DateTime.Now, which frames do not
+/// move: a test sets the end time through the adventure's own state.
+/// </summary>
+public class AdventureTests : GameTest, IDisposable
+{
+	public AdventureTests()
+	{
+		// Nobody answers there: entering Nurture ends on the no-connection popup.
+		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
+	}
+
+	void IDisposable.Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
+		Dispose();
+	}
+
+	/// <summary>
+	/// Braebyrn hatched, into Nurture, then the HUD's adventure button (the take-off and the HUD's
+	/// out-animation ended by hand) to the map.
+	/// </summary>
+	void OpenMap()
+	{
+		Boot();
+		DragonManager.Instance.CurrentDragon.m_Hatched = true;
+		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
+		Run("send HUDWindow OnClick_Adventure\nwait 0.5\nsend Dragon TransitionAnim\nsend HUDWindow DeactivateFinished\nwait 2");
+	}
+
+	void Tap(Adventure i_Adventure)
+	{
+		Run("touch AdventureWindow/" + i_Adventure.m_Location + " tap\nwait 0.1");
+	}
+
+	/// <summary>
+	/// The first offer, accepted in its popup.
+	/// </summary>
+	Adventure StartFirst()
+	{
+		Adventure l_Adventure = AdventureManager.Instance.m_CurrentAdventures[0];
+		Tap(l_Adventure);
+		Run("send AvailableAdventurePopup OnClick_Accept\nwait 0.1");
+		return l_Adventure;
+	}
+
+	static T Popup<T>(WindowID.ID i_ID) where T : Window
+	{
+		return WindowManager.Instance.GetWindow(i_ID) as T;
+	}
+
+	[Fact]
+	public void AnAdventureStartedOnTheMapEndsByTimeAndItsXPIsCollected()
+	{
+		OpenMap();
+		Assert.Equal(Gameflow.GameState.Adventure, Gameflow.Instance.CurrentState);
+		AdventureWindow l_Map = Popup<AdventureWindow>(WindowID.ID.AdventureWindow);
+		Assert.All(AdventureManager.Instance.m_CurrentAdventures, a => Assert.Same(a, l_Map.m_Indicators[(int)a.m_Location].CurrentAdventure));
+
+		Adventure l_Adventure = StartFirst();
+		Assert.Equal(Adventure.State.Ongoing, l_Adventure.m_State);
+		Assert.Equal(DragonID.Braebyrn, l_Adventure.m_Dragon);
+		Assert.Same(l_Map.m_Indicators[(int)l_Adventure.m_Location].m_ParentDragon, Dragon.Instance.transform.parent);
+
+		l_Adventure.m_TimeFinished = DateTime.Now;
+		m_Host.Wait(0.1f);
+		Assert.Equal(Adventure.State.Completed, l_Adventure.m_State);
+		Tap(l_Adventure);
+		Run("send CompletedAdventurePopup OnClick_Collect\nwait 0.1");
+		// Banked: the dragon is not in Nurture.
+		Assert.Equal(l_Adventure.m_Data.m_XPReward, DragonManager.Instance.CurrentDragon.m_XPToSpawn);
+		Assert.DoesNotContain(l_Adventure, AdventureManager.Instance.m_CurrentAdventures);
+
+		// Home again, back goes to Nurture.
+		Run("back\nwait 3");
+		Assert.Equal(Gameflow.GameState.Nurture, Gameflow.Instance.CurrentState);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void SkippingAnOngoingAdventureTakesItsCostInGemsAndCompletesIt()
+	{
+		OpenMap();
+		Adventure l_Adventure = StartFirst();
+		// Half a second past a whole one: the cost stays 10 while the test runs.
+		l_Adventure.m_TimeFinished = DateTime.Now.AddSeconds(10.5);
+		Tap(l_Adventure);
+		Assert.Equal("10", Popup<OngoingAdventurePopup>(WindowID.ID.OngoingAdventurePopup).m_SkipGems.text);
+
+		Run("send OngoingAdventurePopup OnClick_Skip\nwait 0.1");
+		Assert.Equal(50 - 10, DragonManager.Instance.Gems);
+		Assert.Equal(Adventure.State.Completed, l_Adventure.m_State);
+		Assert.Null(Popup<OngoingAdventurePopup>(WindowID.ID.OngoingAdventurePopup));
+		Assert.NotNull(Popup<CompletedAdventurePopup>(WindowID.ID.CompletedAdventurePopup));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void WithTooFewGemsTheSkipTakesNothingAndTheAdventureGoesOn()
+	{
+		OpenMap();
+		Adventure l_Adventure = StartFirst();
+		DragonManager.Instance.RemoveGems(45);
+		Tap(l_Adventure);
+
+		Run("send OngoingAdventurePopup OnClick_Skip\nwait 0.1");
+		Assert.Equal(5, DragonManager.Instance.Gems);
+		Assert.Equal(Adventure.State.Ongoing, l_Adventure.m_State);
+		Assert.Null(Popup<CompletedAdventurePopup>(WindowID.ID.CompletedAdventurePopup));
+		Assert.True(Popup<OngoingAdventurePopup>(WindowID.ID.OngoingAdventurePopup).m_AnimTop.GetBool("NotEnoughGems"));
+		AssertNoErrors();
+	}
+}
