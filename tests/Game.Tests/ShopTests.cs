@@ -159,6 +159,21 @@ public class ShopTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void FromTheAdventureMapTheShopClosesBackToTheMap()
+	{
+		EnterNurture();
+		Run("send HUDWindow OnClick_Adventure\nwait 0.5\nsend Dragon TransitionAnim\nsend HUDWindow DeactivateFinished\nwait 2");
+		Run("send AdventureWindow OnClickShop\nwait 1");
+		Assert.Equal(Gameflow.GameState.Shop, Gameflow.Instance.CurrentState);
+		Assert.Equal(ShopWindow.ShopCategory.Gems, ShopWindow.m_CategoryToShow);
+
+		Run("send ShopWindow OnClick_Close\nwait 1");
+		Assert.Equal(Gameflow.GameState.Adventure, Gameflow.Instance.CurrentState);
+		Assert.NotNull(Open(WindowID.ID.AdventureWindow));
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void ADragonBoughtWithGemsIsUnlockedAndSavedOnLeavingTheShop()
 	{
 		EnterNurture();
