@@ -122,15 +122,21 @@ public class RemainingTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void KeysCAndVSpawnGemsAndXPInNurture()
+	public void DebugKeysSpawnGemsAndXPAndEndAMiniGame()
 	{
 		Boot();
 		DragonManager.Instance.CurrentDragon.m_Hatched = true;
-		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5");
+		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
 
 		Run("key C\nwait 1.5\nkey V\nwait 1.5");
 		Assert.Equal(50, Value("Nurture_Gem"));
 		Assert.Equal(25, Value("Nurture_Orb"));
+
+		// Into flight; W held half a second opens one result popup, whose close ends the game.
+		Run("send HUDWindow OnClick_Flight\nwait 0.1\nsend HUDWindow DeactivateFinished\nsend Dragon TransitionAnim\nwait 2.5\nkey W 0.5");
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<ResultPopup>());
+		Run("send ResultPopup OnClick_Close\nwait 1");
+		Assert.Equal(Gameflow.GameState.Nurture, Gameflow.Instance.CurrentState);
 		AssertNoErrors();
 	}
 }
