@@ -159,14 +159,20 @@ public class ShopTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void FromTheAdventureMapTheShopClosesBackToTheMap()
+	public void TheShopClosesBackToFashionAndToTheAdventureMap()
 	{
 		EnterNurture();
+		Run("touch FashionBtn tap\nwait 0.2\nsend HUDWindow DeactivateFinished\nwait 1.5\ntouch ShopBtn tap\nwait 1");
+		Assert.Equal(Gameflow.GameState.Shop, Gameflow.Instance.CurrentState);
+		Run("send ShopWindow OnClick_Close\nwait 1.5");
+		Assert.Equal(Gameflow.GameState.Fashion, Gameflow.Instance.CurrentState);
+		Assert.NotNull(Open(WindowID.ID.FashionWindow));
+
+		Run("touch AcceptBtn tap\nwait 1.5\nsend HUDWindow ActivateFinish");
 		Run("send HUDWindow OnClick_Adventure\nwait 0.5\nsend Dragon TransitionAnim\nsend HUDWindow DeactivateFinished\nwait 2");
 		Run("send AdventureWindow OnClickShop\nwait 1");
 		Assert.Equal(Gameflow.GameState.Shop, Gameflow.Instance.CurrentState);
 		Assert.Equal(ShopWindow.ShopCategory.Gems, ShopWindow.m_CategoryToShow);
-
 		Run("send ShopWindow OnClick_Close\nwait 1");
 		Assert.Equal(Gameflow.GameState.Adventure, Gameflow.Instance.CurrentState);
 		Assert.NotNull(Open(WindowID.ID.AdventureWindow));
