@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -18,6 +20,7 @@ public class Host
 {
 	public const float FRAME = 1f / 30f;
 
+	public bool m_RealTime;
 	TextWriter m_Out;
 	PointerEventData m_Pointer;
 	GameObject m_Pressed;
@@ -33,9 +36,9 @@ public class Host
 	}
 
 	/// <summary>
-	/// Quits the game (every object goes) and starts it again on the same save.
+	/// Quits the game: every object goes.
 	/// </summary>
-	public void Restart()
+	public static void Clear()
 	{
 		foreach(Transform l_Transform in Resources.FindObjectsOfTypeAll<Transform>())
 		{
@@ -45,15 +48,34 @@ public class Host
 			}
 		}
 		Player.Frame(0f);
+	}
+
+	/// <summary>
+	/// Quits the game and starts it again on the same save.
+	/// </summary>
+	public void Restart()
+	{
+		Clear();
 		Boot();
 	}
 
+	/// <summary>
+	/// Runs the frames of that time; in real time when m_RealTime is set (the program: the game's
+	/// clock-based timers, such as an adventure's end, then pass as on a device), as fast as it can
+	/// otherwise (the tests).
+	/// </summary>
 	public void Wait(float i_Seconds)
 	{
 		int l_Frames = Math.Max(1, (int)Math.Round(i_Seconds / FRAME));
+		Stopwatch l_Clock = Stopwatch.StartNew();
 		for(int l_I = 0; l_I < l_Frames; ++l_I)
 		{
 			Player.Frame(FRAME);
+			int l_Ahead = (int)((l_I + 1) * FRAME * 1000f - l_Clock.ElapsedMilliseconds);
+			if(m_RealTime && l_Ahead > 0)
+			{
+				Thread.Sleep(l_Ahead);
+			}
 		}
 	}
 

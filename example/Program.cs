@@ -10,6 +10,7 @@ public static class Program
 	public static int Main(string[] i_Args)
 	{
 		Host l_Host = new Host(Console.Out);
+		l_Host.m_RealTime = true;
 		l_Host.Boot();
 		TextReader l_Input = i_Args.Length > 0 ? new StreamReader(i_Args[0]) : Console.In;
 		string l_Line;

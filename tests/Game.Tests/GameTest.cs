@@ -54,7 +54,7 @@ public abstract class GameTest : IDisposable
 	/// </summary>
 	protected void Restart()
 	{
-		Clear();
+		Host.Clear();
 		Boot();
 	}
 
@@ -72,23 +72,11 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
-		Clear();
+		Host.Clear();
 		Time.timeScale = 1f;
 		if(Directory.Exists(m_SaveFolder))
 		{
 			Directory.Delete(m_SaveFolder, true);
 		}
-	}
-
-	static void Clear()
-	{
-		foreach(Transform l_Transform in Resources.FindObjectsOfTypeAll<Transform>())
-		{
-			if(l_Transform.parent == null)
-			{
-				Object.Destroy(l_Transform.gameObject);
-			}
-		}
-		Player.Frame(0f);
 	}
 }
