@@ -7,29 +7,15 @@ using Xunit;
 /// skipped with gems, its XP collected. An adventure ends on DateTime.Now, which frames do not
 /// move: a test sets the end time through the adventure's own state.
 /// </summary>
-public class AdventureTests : GameTest, IDisposable
+public class AdventureTests : GameTest
 {
-	public AdventureTests()
-	{
-		// Nobody answers there: entering Nurture ends on the no-connection popup.
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
-	}
-
-	void IDisposable.Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
-		Dispose();
-	}
-
 	/// <summary>
 	/// Braebyrn hatched, into Nurture, then the HUD's adventure button (the take-off and the HUD's
 	/// out-animation ended by hand) to the map.
 	/// </summary>
 	void OpenMap()
 	{
-		Boot();
-		DragonManager.Instance.CurrentDragon.m_Hatched = true;
-		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
+		EnterNurture();
 		Run("send HUDWindow OnClick_Adventure\nwait 0.5\nsend Dragon TransitionAnim\nsend HUDWindow DeactivateFinished\nwait 2");
 	}
 

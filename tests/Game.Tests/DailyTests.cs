@@ -31,13 +31,7 @@ public class DailyTests : GameTest, IDisposable
 	void IDisposable.Dispose()
 	{
 		m_Server.Close();
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
 		Dispose();
-	}
-
-	static Window Open(WindowID.ID i_ID)
-	{
-		return WindowManager.Instance.GetWindow(i_ID);
 	}
 
 	static bool BoardUp
@@ -180,22 +174,4 @@ public class DailyTests : GameTest, IDisposable
 		return Printed(i_Commands).Split('\n').Where(l => l.StartsWith(l_Call)).Select(l => l.Substring(l_Call.Length).TrimEnd(')', '\r').Split(", ")).ToArray();
 	}
 
-	/// <summary>
-	/// What the game and the stand-ins print while the commands run.
-	/// </summary>
-	string Printed(string i_Commands)
-	{
-		TextWriter l_Old = Console.Out;
-		StringWriter l_Out = new StringWriter();
-		Console.SetOut(l_Out);
-		try
-		{
-			Run(i_Commands);
-		}
-		finally
-		{
-			Console.SetOut(l_Old);
-		}
-		return l_Out.ToString();
-	}
 }

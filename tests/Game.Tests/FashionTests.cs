@@ -8,33 +8,14 @@ using Xunit;
 /// Fashion and landscaping bought with gems (issue 10, jobs 28-29), from the HUD as the player
 /// does it; the end of the HUD's out-animation and of the item list's are sent by name.
 /// </summary>
-public class FashionTests : GameTest, IDisposable
+public class FashionTests : GameTest
 {
-	public FashionTests()
-	{
-		// Nobody answers there: entering Nurture ends on the no-connection popup.
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
-	}
-
-	void IDisposable.Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
-		Dispose();
-	}
-
 	/// <summary>
 	/// From the selector into Nurture with Braebyrn (hatched), the HUD in.
 	/// </summary>
 	void Enter()
 	{
 		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
-	}
-
-	void EnterNurture()
-	{
-		Boot();
-		DragonManager.Instance.CurrentDragon.m_Hatched = true;
-		Enter();
 	}
 
 	/// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using DRAVATRO_LayerWindow;
+using TMPro;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -21,6 +23,9 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA", m_SaveFolder);
+		// Nobody answers there: a hatched dragon's daily check in Nurture ends on the no-connection
+		// popup. Tests of the daily reward point it at a time server of their own.
+		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
 		Application.logMessageReceived += OnLog;
 	}
 
@@ -69,10 +74,56 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// Into Nurture with Braebyrn already hatched: the no-connection popup is closed and the HUD's
+	/// intro ends (its Animation Event sent by hand).
+	/// </summary>
+	protected void EnterNurture()
+	{
+		Boot();
+		DragonManager.Instance.CurrentDragon.m_Hatched = true;
+		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
+	}
+
+	protected static Window Open(WindowID.ID i_ID)
+	{
+		return WindowManager.Instance.GetWindow(i_ID);
+	}
+
+	protected static string Text(string i_Object)
+	{
+		return Host.Find(i_Object).GetComponent<TextMeshProUGUI>().text;
+	}
+
+	/// <summary>
+	/// What the game and the stand-ins print while the commands run.
+	/// </summary>
+	protected string Printed(string i_Commands)
+	{
+		return Printed(() => Run(i_Commands));
+	}
+
+	protected static string Printed(Action i_Do)
+	{
+		TextWriter l_Old = Console.Out;
+		StringWriter l_Out = new StringWriter();
+		Console.SetOut(l_Out);
+		try
+		{
+			i_Do();
+		}
+		finally
+		{
+			Console.SetOut(l_Old);
+		}
+		return l_Out.ToString();
+	}
+
 	public void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
 		Host.Clear();
+		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
 		Time.timeScale = 1f;
 		if(Directory.Exists(m_SaveFolder))
 		{

@@ -15,16 +15,6 @@ public class MenuTests : GameTest
 {
 	const string LINK = "https://example.com/terms";
 
-	static Window Open(WindowID.ID i_ID)
-	{
-		return WindowManager.Instance.GetWindow(i_ID);
-	}
-
-	static string Text(string i_Object)
-	{
-		return Host.Find(i_Object).GetComponent<TextMeshProUGUI>().text;
-	}
-
 	static bool HudShown()
 	{
 		return ChooseCharacterWindow.Instance.m_CharacterButton.gameObject.activeSelf;
@@ -33,25 +23,6 @@ public class MenuTests : GameTest
 	static bool Muted()
 	{
 		return AudioManager.Instance.Muted(false) != "";
-	}
-
-	/// <summary>
-	/// What the stand-ins print (Application.OpenURL/Quit, Chartboost) while the commands run.
-	/// </summary>
-	string Printed(string i_Commands)
-	{
-		TextWriter l_Old = Console.Out;
-		StringWriter l_Out = new StringWriter();
-		Console.SetOut(l_Out);
-		try
-		{
-			Run(i_Commands);
-		}
-		finally
-		{
-			Console.SetOut(l_Old);
-		}
-		return l_Out.ToString();
 	}
 
 	/// <summary>

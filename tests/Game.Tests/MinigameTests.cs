@@ -10,30 +10,8 @@ using Object = UnityEngine.Object;
 /// The mini-games (issue 9): flight, breath and raft from the HUD to their result and back to
 /// Nurture, where the gems won are paid; pause, resume and quit. Animation Events are sent by name.
 /// </summary>
-public class MinigameTests : GameTest, IDisposable
+public class MinigameTests : GameTest
 {
-	public MinigameTests()
-	{
-		// Nobody answers there: the daily check ends on the no-connection popup.
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
-	}
-
-	void IDisposable.Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
-		Dispose();
-	}
-
-	/// <summary>
-	/// Into Nurture with Braebyrn hatched, the HUD's intro ended.
-	/// </summary>
-	void EnterNurture()
-	{
-		Boot();
-		DragonManager.Instance.CurrentDragon.m_Hatched = true;
-		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
-	}
-
 	/// <summary>
 	/// The HUD's button, the dragon's transition (the HUD's out-animation and the dragon's event
 	/// end), the game's scene.

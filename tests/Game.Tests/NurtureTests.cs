@@ -8,38 +8,14 @@ using Xunit;
 /// Choosing a dragon (issue 7, job 1) and the Nurture jobs of the Gameplay scene (issue 8), driven
 /// as the host does; Animation Events are sent by name.
 /// </summary>
-public class NurtureTests : GameTest, IDisposable
+public class NurtureTests : GameTest
 {
-	public NurtureTests()
-	{
-		// Nobody answers there: a hatched dragon's daily check ends on the no-connection popup.
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
-	}
-
-	void IDisposable.Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
-		Dispose();
-	}
-
 	/// <summary>
 	/// From the selector into Nurture with Braebyrn, through the transition.
 	/// </summary>
 	void Choose()
 	{
 		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1");
-	}
-
-	/// <summary>
-	/// Into Nurture with Braebyrn already hatched: the no-connection popup is closed, the HUD's intro
-	/// ends.
-	/// </summary>
-	void EnterNurture()
-	{
-		Boot();
-		DragonManager.Instance.CurrentDragon.m_Hatched = true;
-		Choose();
-		Run("send MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
 	}
 
 	static NurtureDragon Nurture

@@ -9,25 +9,8 @@ using Xunit;
 /// Issue 14: the Halloween occasion (job 30), the update-app popup (job 44), the back key and the
 /// debug keys left in the build (job 46).
 /// </summary>
-public class RemainingTests : GameTest, IDisposable
+public class RemainingTests : GameTest
 {
-	public RemainingTests()
-	{
-		// Nobody answers there: a hatched dragon's daily check ends on the no-connection popup.
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
-	}
-
-	void IDisposable.Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
-		Dispose();
-	}
-
-	static Window Open(WindowID.ID i_ID)
-	{
-		return WindowManager.Instance.GetWindow(i_ID);
-	}
-
 	/// <summary>
 	/// The boot scene's occasion set to Halloween before the first frame; the pack, when asked, as
 	/// an earlier purchase left it in the save (loaded on the first frame).
@@ -42,25 +25,6 @@ public class RemainingTests : GameTest, IDisposable
 			DragonManager.Instance.BuyPack(FashionPack.Halloween.ToString());
 		}
 		m_Host.Wait(1f);
-	}
-
-	/// <summary>
-	/// What the stand-ins print (Application.OpenURL) while the commands run.
-	/// </summary>
-	string Printed(string i_Commands)
-	{
-		TextWriter l_Old = Console.Out;
-		StringWriter l_Out = new StringWriter();
-		Console.SetOut(l_Out);
-		try
-		{
-			Run(i_Commands);
-		}
-		finally
-		{
-			Console.SetOut(l_Old);
-		}
-		return l_Out.ToString();
 	}
 
 	static int Value(string i_Piece)
@@ -124,9 +88,7 @@ public class RemainingTests : GameTest, IDisposable
 	[Fact]
 	public void DebugKeysSpawnGemsAndXPAndEndAMiniGame()
 	{
-		Boot();
-		DragonManager.Instance.CurrentDragon.m_Hatched = true;
-		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
+		EnterNurture();
 
 		Run("key C\nwait 1.5\nkey V\nwait 1.5");
 		Assert.Equal(50, Value("Nurture_Gem"));

@@ -13,30 +13,8 @@ using Xunit;
 /// stand-in behind the age gate, restore, purchase info. Also issue 3's transition test and issue 4's
 /// refused purchase, which go through the shop.
 /// </summary>
-public class ShopTests : GameTest, IDisposable
+public class ShopTests : GameTest
 {
-	public ShopTests()
-	{
-		// Nobody answers there: a hatched dragon entering Nurture gets the no-connection popup.
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
-	}
-
-	void IDisposable.Dispose()
-	{
-		Environment.SetEnvironmentVariable("GAME_TIME_URL", null);
-		Dispose();
-	}
-
-	static Window Open(WindowID.ID i_ID)
-	{
-		return WindowManager.Instance.GetWindow(i_ID);
-	}
-
-	static string Text(string i_Object)
-	{
-		return Host.Find(i_Object).GetComponent<TextMeshProUGUI>().text;
-	}
-
 	static string Loc(LocID i_ID)
 	{
 		return LocalizationManager.Instance.GetString(i_ID);
@@ -45,40 +23,6 @@ public class ShopTests : GameTest, IDisposable
 	static int Gems
 	{
 		get { return DragonManager.Instance.Gems; }
-	}
-
-	/// <summary>
-	/// What the stand-ins print (Chartboost) while the commands run.
-	/// </summary>
-	string Printed(string i_Commands)
-	{
-		return Printed(() => Run(i_Commands));
-	}
-
-	static string Printed(Action i_Do)
-	{
-		TextWriter l_Old = Console.Out;
-		StringWriter l_Out = new StringWriter();
-		Console.SetOut(l_Out);
-		try
-		{
-			i_Do();
-		}
-		finally
-		{
-			Console.SetOut(l_Old);
-		}
-		return l_Out.ToString();
-	}
-
-	/// <summary>
-	/// Braebyrn hatched, into Nurture (no-connection popup closed, HUD intro over).
-	/// </summary>
-	void EnterNurture()
-	{
-		Boot();
-		DragonManager.Instance.CurrentDragon.m_Hatched = true;
-		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
 	}
 
 	/// <summary>
