@@ -58,17 +58,10 @@ namespace UnityEngine
 	// Kept in prefs.json in persistentDataPath, written at every change.
 	public static class PlayerPrefs
 	{
-		sealed class Store
-		{
-			public Dictionary<string, int> Int { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> Float { get; set; } = new Dictionary<string, float>();
-			public Dictionary<string, string> String { get; set; } = new Dictionary<string, string>();
-		}
-
-		static Store s_Store;
+		static Dictionary<string, int> s_Ints;
 		static string s_File;
 
-		static Store Values
+		static Dictionary<string, int> Values
 		{
 			get
 			{
@@ -76,32 +69,17 @@ namespace UnityEngine
 				if (l_File != s_File)
 				{
 					s_File = l_File;
-					s_Store = File.Exists(l_File) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(l_File)) : new Store();
+					s_Ints = File.Exists(l_File) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(l_File)) : new Dictionary<string, int>();
 				}
-				return s_Store;
+				return s_Ints;
 			}
 		}
 
-		static void Set<T>(Dictionary<string, T> i_Values, string i_Key, T i_Value)
-		{
-			DeleteKey(i_Key);
-			i_Values[i_Key] = i_Value;
-			Save();
-		}
+		public static int GetInt(string key, int defaultValue = 0) => Values.GetValueOrDefault(key, defaultValue);
 
-		public static int GetInt(string key, int defaultValue = 0) => Values.Int.GetValueOrDefault(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0f) => Values.Float.GetValueOrDefault(key, defaultValue);
-		public static string GetString(string key, string defaultValue = "") => Values.String.GetValueOrDefault(key, defaultValue);
-		public static void SetInt(string key, int value) => Set(Values.Int, key, value);
-		public static void SetFloat(string key, float value) => Set(Values.Float, key, value);
-		public static void SetString(string key, string value) => Set(Values.String, key, value);
-		public static bool HasKey(string key) => Values.Int.ContainsKey(key) || Values.Float.ContainsKey(key) || Values.String.ContainsKey(key);
-
-		public static void DeleteKey(string key)
+		public static void SetInt(string key, int value)
 		{
-			Values.Int.Remove(key);
-			Values.Float.Remove(key);
-			Values.String.Remove(key);
+			Values[key] = value;
 			Save();
 		}
 

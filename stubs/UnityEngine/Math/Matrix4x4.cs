@@ -41,12 +41,6 @@ namespace UnityEngine
 			return l_M;
 		}
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float l_W = this[3, 0] * p.x + this[3, 1] * p.y + this[3, 2] * p.z + this[3, 3];
-			return MultiplyPoint3x4(p) / l_W;
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 p) => MultiplyVector(p) + new Vector3(this[0, 3], this[1, 3], this[2, 3]);
 
 		public Vector3 MultiplyVector(Vector3 v) => new Vector3(

@@ -68,11 +68,6 @@ namespace UnityEngine
 			return m_Floats.TryGetValue(name, out float l_Value) ? l_Value : 0f;
 		}
 
-		public int GetInteger(string name)
-		{
-			return m_Integers.TryGetValue(name, out int l_Value) ? l_Value : 0;
-		}
-
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 		}

@@ -36,11 +36,6 @@ namespace UnityEngine
 			m_Properties[name] = value;
 		}
 
-		public Texture GetTexture(string name)
-		{
-			return m_Properties.TryGetValue(name, out object l_Value) ? (Texture)l_Value : null;
-		}
-
 		public void SetTexture(string name, Texture value)
 		{
 			m_Properties[name] = value;
