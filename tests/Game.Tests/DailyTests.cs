@@ -47,7 +47,7 @@ public class DailyTests : GameTest, IDisposable
 	/// <summary>
 	/// From the selector into Nurture with Braebyrn hatched: the day is checked on entering.
 	/// </summary>
-	void EnterNurture()
+	void EnterForTheDay()
 	{
 		DragonManager.Instance.CurrentDragon.m_Hatched = true;
 		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 3");
@@ -72,7 +72,7 @@ public class DailyTests : GameTest, IDisposable
 	public void TheFirstDayStampsTheBoardAndTheSpinPays()
 	{
 		Boot();
-		EnterNurture();
+		EnterForTheDay();
 		Assert.True(BoardUp);
 		Assert.True(Host.Find("DailyBoardPopup/Scroll/Content/Page0/Cell0/Stamp").GetComponent<Animator>().GetBool("Stamped"));
 
@@ -93,7 +93,7 @@ public class DailyTests : GameTest, IDisposable
 	public void TheSameServerDayAgainGivesNothingEvenAfterARestart()
 	{
 		Boot();
-		EnterNurture();
+		EnterForTheDay();
 		Spin();
 		m_Host.Wait(4f);
 		ToSelector();
@@ -113,7 +113,7 @@ public class DailyTests : GameTest, IDisposable
 		Boot();
 		string l_Url = Environment.GetEnvironmentVariable("GAME_TIME_URL");
 		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:9/");
-		EnterNurture();
+		EnterForTheDay();
 		Assert.NotNull(Open(WindowID.ID.MessagePopup));
 		Assert.False(BoardUp);
 		Assert.Equal(0, DailyRewardManager.Instance.GetCurrentCellIndex());
@@ -134,7 +134,7 @@ public class DailyTests : GameTest, IDisposable
 			DailyRewardManager.Instance.StampDragon();
 		}
 		Infos.ForEach(i => i.m_LastDayChecked = i.m_LastDayChecked.AddDays(-1));
-		EnterNurture();
+		EnterForTheDay();
 		Assert.True(BoardUp);
 		// The egg of cell 14, collected, shows stamped on the board.
 		Assert.True(Host.Find("DailyBoardPopup/Scroll/Content/Page0/Cell14/fxDailyEgg(Clone)").GetComponent<Animator>().GetBool("Stamped"));
