@@ -40,13 +40,14 @@ public class FlightCamera : Singleton<FlightCamera>
 
 		m_StartingPos = transform.position + m_DragonOffset;
 
-		MessageManager.AddListener("FlightGameEnded", FlightGameEnded);
+		// BaseTraining broadcasts the end as "GameEnded".
+		MessageManager.AddListener("GameEnded", FlightGameEnded);
 	}
 
 	public override void OnDestroy ()
 	{
 		base.OnDestroy ();
-		MessageManager.RemoveListener("FlightGameEnded", FlightGameEnded);
+		MessageManager.RemoveListener("GameEnded", FlightGameEnded);
 	}
 
 	void LateUpdate ()

@@ -26,6 +26,7 @@ public class RaftCamera : Singleton<RaftCamera> {
         m_Input.Up += InputRelease;
         m_Input.Down_Evt += InputEnter;
         m_Input.Drag_Evt += InputPress;
+        MessageManager.AddListener("GameEnded", RaftGameEnded);
         // Captured once in Awake, so the dragon's starting point is fixed by where the camera sits
         // in the scene, not where it ends up.
         m_StartingPos = transform.position + m_DragonOffset;
@@ -39,6 +40,7 @@ public class RaftCamera : Singleton<RaftCamera> {
     }
 
     public override void OnDestroy() {
+        MessageManager.RemoveListener("GameEnded", RaftGameEnded);
         if (m_Log != null) {
             m_Log.transform.SetParent(null);
         }

@@ -60,7 +60,11 @@ public class MinigameTests : GameTest
 		Run("trigger Dragon Flight_Gem\ntrigger Dragon Flight_Gem\ntrigger Dragon Flight_Cloud_01\nwait 0.1");
 		Assert.Equal(2, FlightGame.Instance.GetGems());
 		Assert.Equal(0.75f, FlightGame.Instance.CurrentSpeedRatio());
-		Finish(FlightGame.Instance.GetTimeLeft(), "+2");
+		// Once the game has ended, swipes no longer steer the dragon.
+		m_Host.Wait(FlightGame.Instance.GetTimeLeft() + 0.1f);
+		Run("touch FlightInput down\ntouch FlightInput drag 0 -100\nwait 1\ntouch FlightInput up");
+		Assert.InRange(Dragon.Instance.transform.position.y, 2.3f, 2.5f);
+		Finish(0f, "+2");
 		CollectGems();
 		Assert.Equal(52, DragonManager.Instance.Gems);
 		AssertNoErrors();
