@@ -28,6 +28,7 @@ namespace DRAVATRO_LayerWindow
 			LevelUpPopup,
 			MessagePopup,
 			OngoingAdventurePopup,
+			OptionPopup,
 			PausePopup,
 			PictureWindow,
 			PrivacyWindow,

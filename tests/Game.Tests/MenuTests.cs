@@ -146,6 +146,17 @@ public class MenuTests : GameTest
 		Assert.True(l_Menu.m_Animator.GetBool("Close"));
 		Assert.True(OptionsManager.Instance.MusicActive);
 		Assert.Same(l_Menu.m_IconSound_ON, l_Menu.m_IconSound.sprite);
+
+		// The options popup switches each on its own (nothing in the game opens it: opened as game
+		// code would).
+		Run("send WindowManager AddWindow OptionPopup\nwait 0.1\nsend OptionPopup OnClick_Music");
+		OptionPopup l_Popup = (OptionPopup)Open(WindowID.ID.OptionPopup);
+		Assert.True(OptionsManager.Instance.SoundsActive);
+		Assert.False(OptionsManager.Instance.MusicActive);
+		Assert.Same(l_Popup.m_IcoMusic_Inactive, l_Popup.m_IcoMusic.sprite);
+		Run("send OptionPopup OnClick_Sounds\nsend OptionPopup OnClick_OK\nwait 0.1");
+		Assert.False(OptionsManager.Instance.SoundsActive);
+		Assert.Null(Open(WindowID.ID.OptionPopup));
 		AssertNoErrors();
 	}
 
