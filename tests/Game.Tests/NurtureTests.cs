@@ -91,23 +91,18 @@ public class NurtureTests : GameTest
 	}
 
 	[Fact]
-	public void ChoosingADragonAwayOnAnAdventureHeadsForTheAdventureScene()
+	public void ChoosingADragonAwayOnAnAdventureGoesToTheAdventureMap()
 	{
 		Boot();
+		DragonManager.Instance.CurrentDragon.m_Hatched = true;
 		AdventureManager.Instance.m_CurrentAdventures[0].StartAdventure();
 		SaveGameManager.Instance.SaveAllData();
 		Restart();
-		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn");
+		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 2");
 
-		Assert.Equal(Gameflow.GameState.Adventure, LoadingWindow.m_NextState);
-		Assert.Equal(SceneID.ID.Adventure, LoadingWindow.m_NextScene);
-		Assert.Equal(WindowID.ID.AdventureWindow, LoadingWindow.m_NextWindow);
-		Assert.True(LoadingWindow.m_AddWindowBefore);
-		// The Adventure scene is not this issue's: the transition is not run.
-		LoadingWindow.m_NextState = Gameflow.GameState.None;
-		LoadingWindow.m_NextScene = SceneID.ID.None;
-		LoadingWindow.m_NextWindow = WindowID.ID.INVALID;
-		LoadingWindow.m_AddWindowBefore = false;
+		Assert.Equal(Gameflow.GameState.Adventure, Gameflow.Instance.CurrentState);
+		Assert.NotNull(Open(WindowID.ID.AdventureWindow));
+		Assert.Equal(DragonID.Braebyrn, DragonManager.Instance.CurrentDragon.m_DragonID);
 		AssertNoErrors();
 	}
 
