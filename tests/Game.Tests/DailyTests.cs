@@ -20,10 +20,7 @@ public class DailyTests : GameTest, IDisposable
 
 	public DailyTests()
 	{
-		TcpListener l_Listener = new TcpListener(IPAddress.Loopback, 0);
-		l_Listener.Start();
-		int l_Port = ((IPEndPoint)l_Listener.LocalEndpoint).Port;
-		l_Listener.Stop();
+		int l_Port = FreePort();
 		m_Server = TimeServer.Start(l_Port);
 		Environment.SetEnvironmentVariable("GAME_TIME_URL", "http://127.0.0.1:" + l_Port + "/");
 	}

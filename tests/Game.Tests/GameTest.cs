@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using DRAVATRO_LayerWindow;
 using TMPro;
 using UnityEngine;
@@ -83,6 +85,18 @@ public abstract class GameTest : IDisposable
 		Boot();
 		DragonManager.Instance.CurrentDragon.m_Hatched = true;
 		Run("send ChooseCharacterWindow OnDragonSelect Braebyrn\nwait 1\nsend MessagePopup OnClick_Resume\nwait 0.5\nsend HUDWindow ActivateFinish");
+	}
+
+	/// <summary>
+	/// A loopback port nobody listens on, for a time server of the test's own.
+	/// </summary>
+	protected static int FreePort()
+	{
+		TcpListener l_Listener = new TcpListener(IPAddress.Loopback, 0);
+		l_Listener.Start();
+		int l_Port = ((IPEndPoint)l_Listener.LocalEndpoint).Port;
+		l_Listener.Stop();
+		return l_Port;
 	}
 
 	protected static Window Open(WindowID.ID i_ID)

@@ -61,13 +61,4 @@ public class ServicesTests : GameTest
 		Assert.True(TutorialManager.Instance.IsTutorialCompleted(TutorialState.LevelMax));
 		AssertNoErrors();
 	}
-
-	static int FreePort()
-	{
-		TcpListener l_Listener = new TcpListener(IPAddress.Loopback, 0);
-		l_Listener.Start();
-		int l_Port = ((IPEndPoint)l_Listener.LocalEndpoint).Port;
-		l_Listener.Stop();
-		return l_Port;
-	}
 }
