@@ -13,6 +13,8 @@ public class PictureWindow : Window
 	public void OnClick_TakePicture()
 	{
 		m_Animator.SetTrigger(m_Flash);
+		// The engine writes the file into persistentDataPath on a device.
+		Application.CaptureScreenshot("Photo_" + System.DateTime.Now.Ticks + ".png");
 	}
 
 	public void OnClick_Close()

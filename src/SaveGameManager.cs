@@ -67,6 +67,20 @@ public class SaveGameManager : Singleton<SaveGameManager>
 		}
 	}
 
+	// The system may end a paused app without another call.
+	void OnApplicationPause(bool i_Pause)
+	{
+		if(i_Pause)
+		{
+			SaveAllData();
+		}
+	}
+
+	void OnApplicationQuit()
+	{
+		SaveAllData();
+	}
+
 	public void SaveAllData()
 	{
 		foreach(RegisteredGameData l_Data in m_Registered)

@@ -1,16 +1,17 @@
 using UnityEngine;
+using UnityEngine.Video;
 using DRAVATRO_LayerWindow;
 
 /// <summary>
 /// The movie, in the Video state. Game audio is muted while it plays; at its end or on Back it goes
-/// back to the selector, like CreditsWindow.
+/// back to the selector, like CreditsWindow. m_Cadre shows the player's frames.
 /// </summary>
 public class VideoWindow : Window
 {
 	[Header("Video Window")]
-	public float m_VideoLength = 60.0f;
+	public VideoPlayer m_Player;
+	public CanvasCadre m_Cadre;
 
-	float m_CurrentTime = 0.0f;
 	bool m_BtnClicked = false;
 
 	protected override void Awake()
@@ -18,6 +19,8 @@ public class VideoWindow : Window
 		base.Awake();
 		Singleton<DRAVATRO_Audio.AudioManager>.Instance.MuteAll(true);
 		Singleton<Gameflow>.Instance.RegisterCallback(Gameflow.GameState.Video, Gameflow.CallbackType.Exit, OnExitVideo);
+		m_Player.loopPointReached += OnVideoEnd;
+		m_Player.Play();
 	}
 
 	void OnDestroy()
@@ -35,10 +38,12 @@ public class VideoWindow : Window
 	protected override void Update()
 	{
 		base.Update();
-		if (!m_BtnClicked && (m_CurrentTime += Time.deltaTime) >= m_VideoLength)
-		{
-			OnClick_Back();
-		}
+		m_Cadre.m_RawImage.texture = m_Player.texture;
+	}
+
+	void OnVideoEnd(VideoPlayer i_Player)
+	{
+		OnClick_Back();
 	}
 
 	public void OnClick_Back()

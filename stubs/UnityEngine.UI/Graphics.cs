@@ -18,6 +18,7 @@ namespace UnityEngine.UI
 
 	public class RawImage : Graphic
 	{
+		public Texture texture;
 	}
 
 	public class Selectable : MonoBehaviour

@@ -67,6 +67,23 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void ADragDoesNotMoveTheDragonsWithTheCamera()
+	{
+		Boot();
+		GameObject l_Input = UnityEngine.Object.FindObjectOfType<ScrollCamera>().m_Input.gameObject;
+		m_Host.Touch(l_Input, "down", 0f, 0f);
+		m_Host.Touch(l_Input, "drag", -400f, 0f);
+		Run("wait 0.1");
+		m_Host.Touch(l_Input, "up", 0f, 0f);
+		Run("wait 3");
+		ChooseCharacterWindow l_Window = ChooseCharacterWindow.Instance;
+		Assert.Equal(l_Window.m_Spacing, Camera.main.transform.position.x, 3);
+		Assert.Equal(l_Window.m_Spacing, l_Window.GetDragonAt(1).position.x, 3);
+		Assert.Equal(0f, l_Window.GetDragonAt(0).position.x, 3);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void LockedBrushfireTellsOfTheStampsOnTwoPages()
 	{
 		Boot();
@@ -101,7 +118,11 @@ public class MenuTests : GameTest
 		Boot();
 		Run("back\nwait 0.1");
 		Assert.Equal(LocalizationManager.Instance.GetString(LocID.id_QuitActivity_Title), Text("ConfirmationPopup/m_TitleLabel"));
+		string l_Save = Path.Combine(m_SaveFolder, "save.dat");
+		Assert.False(File.Exists(l_Save));
 		Assert.Contains("[quit]", Printed("send ConfirmationPopup OnClick_Accept\nwait 0.1"));
+		// The engine tells the game before it closes: the save is written.
+		Assert.True(File.Exists(l_Save));
 		AssertNoErrors();
 	}
 
@@ -114,7 +135,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void PrivacyMutesUntilBack()
+	public void PrivacyMutesUntilBackAndItsLinkOpensPastTheAgeGate()
 	{
 		Boot();
 		EventButton l_Play = ChooseCharacterWindow.Instance.m_CharacterButton.m_ButtonPlay;
@@ -122,6 +143,12 @@ public class MenuTests : GameTest
 		Assert.NotNull(Open(WindowID.ID.PrivacyWindow));
 		Assert.True(Muted());
 		Assert.True(l_Play.disabled);
+
+		// The policy's link leaves the app only past the age gate.
+		Run("touch PrivacyWindow/LinkBtn tap\nwait 0.1");
+		int[] l_Asked = Asked();
+		Assert.DoesNotContain("[url]", Printed(Typed(new int[] { l_Asked[0], l_Asked[1], l_Asked[2] % 9 + 1 })));
+		Assert.Contains("[url] https://example.org/privacy", Printed(Typed(l_Asked)));
 
 		Run("back\nwait 0.1");
 		Assert.Null(Open(WindowID.ID.PrivacyWindow));
@@ -157,6 +184,11 @@ public class MenuTests : GameTest
 		Run("send OptionPopup OnClick_Sounds\nsend OptionPopup OnClick_OK\nwait 0.1");
 		Assert.False(OptionsManager.Instance.SoundsActive);
 		Assert.Null(Open(WindowID.ID.OptionPopup));
+
+		// The first selector after a start shows the saved switch.
+		Restart();
+		l_Menu = ChooseCharacterWindow.Instance.m_MenuOption;
+		Assert.Same(l_Menu.m_IconSound_OFF, l_Menu.m_IconSound.sprite);
 		AssertNoErrors();
 	}
 
@@ -203,15 +235,23 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void TheVideoPlaysMutedAndBackReturnsToTheSelector()
+	public void TheVideoPlaysMutedToItsEndOrBackThenTheSelectorComesBack()
 	{
 		Boot();
-		Run("send m_MenuOption OnClick_Video\nwait 1");
+		Assert.Contains("[video] play Movie (60 s)", Printed("send m_MenuOption OnClick_Video\nwait 1"));
 		Assert.Equal(Gameflow.GameState.Video, Gameflow.Instance.CurrentState);
-		Assert.NotNull(Open(WindowID.ID.VideoWindow));
+		VideoWindow l_Video = (VideoWindow)Open(WindowID.ID.VideoWindow);
+		Assert.NotNull(l_Video.m_Player.texture);
+		Assert.Same(l_Video.m_Player.texture, l_Video.m_Cadre.m_RawImage.texture);
 		Assert.True(Muted());
 
-		Run("back\nwait 1");
+		Run("wait 58");
+		Assert.Equal(Gameflow.GameState.Video, Gameflow.Instance.CurrentState);
+		Run("wait 2");
+		Assert.Equal(Gameflow.GameState.MainMenu, Gameflow.Instance.CurrentState);
+		Assert.False(Muted());
+
+		Run("send m_MenuOption OnClick_Video\nwait 1\nback\nwait 1");
 		Assert.Equal(Gameflow.GameState.MainMenu, Gameflow.Instance.CurrentState);
 		Assert.Null(Open(WindowID.ID.VideoWindow));
 		Assert.NotNull(Open(WindowID.ID.ChooseCharacterWindow));

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using DRAVATRO_LayerWindow;
 using UnityEngine;
@@ -294,13 +295,20 @@ public class NurtureTests : GameTest
 	}
 
 	[Fact]
-	public void ThePhotoHidesTheHUDUntilBack()
+	public void ThePhotoHidesTheHUDTakesPicturesAndClosesOnBack()
 	{
 		EnterNurture();
 		Window l_HUD = WindowManager.Instance.GetWindow(WindowID.ID.HUDWindow);
 		Run("touch PictureBtn tap");
 		Assert.NotNull(WindowManager.Instance.GetWindow(WindowID.ID.PictureWindow));
 		Assert.False(l_HUD.gameObject.activeSelf);
+
+		// Two photos, two image files where the engine writes them, each printed.
+		string l_Printed = Printed("touch TakePictureBtn tap\nwait 0.1\ntouch TakePictureBtn tap\nwait 0.1");
+		string[] l_Photos = Directory.GetFiles(m_SaveFolder, "*.png");
+		Assert.Equal(2, l_Photos.Length);
+		Assert.All(l_Photos, l_Photo => Assert.Contains("[screenshot] " + l_Photo, l_Printed));
+		Assert.True(Host.Find("PictureWindow").GetComponent<Animator>().GetBool("Flash"));
 
 		Run("back\nwait 0.1");
 		Assert.Null(WindowManager.Instance.GetWindow(WindowID.ID.PictureWindow));

@@ -146,6 +146,17 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void AGemPurchaseOnTheSelectorsShopIsKeptThroughPauseAndRestart()
+	{
+		OpenFromSelector();
+		Run("send ShopWindow OnClick_Dragons\nwait 0.1\nsend crumpets OnClick_BuyWithGems\nsend ShopWindow OnClick_Close\nwait 1\npause");
+		Restart();
+		Assert.True(DragonManager.Instance.IsDragonUnlocked(DragonID.Crumpets));
+		Assert.Equal(10, Gems);
+		AssertNoErrors();
+	}
+
+	[Fact]
 	public void APurchaseBehindTheAgeGateIsRefusedByTheStoreAndGrantsNothing()
 	{
 		OpenFromSelector();

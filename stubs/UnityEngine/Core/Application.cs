@@ -1,7 +1,11 @@
 // Stands in for UnityEngine.Application, Debug and PlayerPrefs.
+using System.Buffers.Binary;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -36,7 +40,53 @@ namespace UnityEngine
 		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
 		public static void OpenURL(string url) => Console.WriteLine($"[url] {url}");
-		public static void Quit() => Console.WriteLine("[quit]");
+		// Sends OnApplicationQuit, as the engine does before it closes; the host runs on.
+		public static void Quit()
+		{
+			foreach (MonoBehaviour l_Behaviour in Player.s_Behaviours.Where(i_Behaviour => !i_Behaviour.m_Destroyed).ToArray())
+			{
+				Player.Send(l_Behaviour, "OnApplicationQuit");
+			}
+			Console.WriteLine("[quit]");
+		}
+
+		// Writes a blank (black) PNG of the screen's size into persistentDataPath: nothing is drawn.
+		public static void CaptureScreenshot(string filename)
+		{
+			string l_Path = Path.Combine(persistentDataPath, filename);
+			MemoryStream l_Pixels = new MemoryStream();
+			using (ZLibStream l_Zip = new ZLibStream(l_Pixels, CompressionLevel.Fastest, true))
+			{
+				// One filter byte and three bytes of RGB a pixel, each row.
+				l_Zip.Write(new byte[Screen.height * (Screen.width * 3 + 1)]);
+			}
+			using (BinaryWriter l_File = new BinaryWriter(File.Create(l_Path)))
+			{
+				l_File.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+				Chunk(l_File, "IHDR", [.. BitConverter.GetBytes(BinaryPrimitives.ReverseEndianness(Screen.width)), .. BitConverter.GetBytes(BinaryPrimitives.ReverseEndianness(Screen.height)), 8, 2, 0, 0, 0]);
+				Chunk(l_File, "IDAT", l_Pixels.ToArray());
+				Chunk(l_File, "IEND", []);
+			}
+			Console.WriteLine($"[screenshot] {l_Path}");
+		}
+
+		// Length, type, data and the CRC-32 of type and data, as PNG lays out a chunk.
+		static void Chunk(BinaryWriter i_File, string i_Type, byte[] i_Data)
+		{
+			byte[] l_Chunk = [.. Encoding.ASCII.GetBytes(i_Type), .. i_Data];
+			uint l_Crc = 0xFFFFFFFF;
+			foreach (byte l_Byte in l_Chunk)
+			{
+				l_Crc ^= l_Byte;
+				for (int i = 0; i < 8; i++)
+				{
+					l_Crc = (l_Crc >> 1) ^ (0xEDB88320 & (0u - (l_Crc & 1)));
+				}
+			}
+			i_File.Write(BinaryPrimitives.ReverseEndianness(i_Data.Length));
+			i_File.Write(l_Chunk);
+			i_File.Write(BinaryPrimitives.ReverseEndianness(~l_Crc));
+		}
 
 		internal static void Log(LogType i_Type, string i_Text, string i_StackTrace)
 		{

@@ -128,10 +128,10 @@ namespace UnityEngine
 			Player.Enter(l_Build.m_Roots.ToArray());
 		}
 
-		internal static ScriptableObject Asset(string i_File, Type i_Type)
+		internal static Object Asset(string i_File, Type i_Type)
 		{
 			using JsonDocument l_Document = JsonDocument.Parse(File.ReadAllText(i_File), s_Json);
-			ScriptableObject l_Asset = (ScriptableObject)New(i_Type);
+			Object l_Asset = (Object)New(i_Type);
 			Fill(l_Asset, l_Document.RootElement, new Build());
 			Defaults(l_Asset, null, 0, 0);
 			return l_Asset;
