@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Application, Debug and PlayerPrefs.
-using System.Buffers.Binary;
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;

@@ -34,7 +34,7 @@ namespace UnityEngine
 				}
 				else
 				{
-					l_Asset = l_Found && (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance) || systemTypeInstance == typeof(Video.VideoClip)) ? Loader.Asset(l_File, systemTypeInstance) : (Object)Loader.Blank(systemTypeInstance, l_Name, null, 0);
+					l_Asset = l_Found ? Loader.Asset(l_File, systemTypeInstance) : (Object)Loader.Blank(systemTypeInstance, l_Name, null, 0);
 				}
 				if (l_Asset is not null)
 				{
