@@ -241,8 +241,11 @@ public class Collectable : MonoBehaviour
 	[InspectorMethod]
 	public void Collect(bool i_Instantly = false)
 	{
+		// A piece already flying to the HUD is collected once: a second tap or the timeout and
+		// the dragon in the same frame change nothing.
 		if( !object.Equals(this, null) &&
-			m_Spawner != null )
+			m_Spawner != null &&
+			m_SM.CurrentState != (int)State.HeadToUI )
 		{
 			FixUpdateMembers();
 

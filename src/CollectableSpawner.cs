@@ -31,6 +31,14 @@ public class CollectableSpawner : MonoBehaviour
 		Singleton<Gameflow>.Instance.RegisterCallback( Gameflow.GameState.Nurture, Gameflow.CallbackType.Exit, ExitNurture );
 	}
 
+	void OnDestroy()
+	{
+		if( Gameflow.Exists() )
+		{
+			Gameflow.Instance.UnregisterCallback( Gameflow.GameState.Nurture, Gameflow.CallbackType.Exit, ExitNurture );
+		}
+	}
+
 	void Update() 
 	{
 		if(Input.GetKeyDown(KeyCode.C))

@@ -2,7 +2,7 @@ using UnityEngine;
 using DRAVATRO_StateMachine;
 
 /// <summary>
-/// Hatching: holding the finger raises the glow to 0.9 over m_PressTime. The glow then reaches 1,
+/// Hatching: holding the finger raises the glow to m_GlowAtFinish over m_PressTime. The glow then reaches 1,
 /// the crack opens, the cracked mesh replaces the full one, and the glow fades.
 /// </summary>
 public class DragonEgg : MonoBehaviour 
@@ -133,8 +133,8 @@ public class DragonEgg : MonoBehaviour
 	void UpdatePressed()
 	{
 		m_Time = Mathf.Clamp( m_Time + Time.deltaTime, 0.0f, m_PressTime );
-		// The literal 0.9 is used here: 1.5 s into a 3 s hold gives 0.45.
-		m_EggMaterial.SetFloat ("_GlowAlpha", (m_Time/m_PressTime) * 0.9f);
+		// 1.5 s into a 3 s hold gives 0.45 with m_GlowAtFinish at 0.9.
+		m_EggMaterial.SetFloat ("_GlowAlpha", (m_Time/m_PressTime) * m_GlowAtFinish);
 		if (m_Time >= m_PressTime) 
 		{
 			m_SM.SetState( (int)CrackState.FinishedGlow );
@@ -161,7 +161,7 @@ public class DragonEgg : MonoBehaviour
 	void UpdateFinishedGlow()
 	{
 		m_Time = Mathf.Clamp (m_Time + Time.deltaTime, 0.0f, m_GlowTime);
-		m_EggMaterial.SetFloat ("_GlowAlpha", 0.9f + (m_Time/m_GlowTime) * 0.1f);
+		m_EggMaterial.SetFloat ("_GlowAlpha", m_GlowAtFinish + (m_Time/m_GlowTime) * (1.0f - m_GlowAtFinish));
 		if (m_Time >= m_GlowTime) 
 		{
 			m_SM.SetState( (int)CrackState.FinishedCrack );

@@ -270,8 +270,11 @@ public class DragonManager : Singleton<DragonManager>
 		// gems.
 		DragonInfo l_Dragon = new DragonInfo();
 		l_Dragon.m_DragonID = DragonID.Braebyrn;
+		m_DragonInfos = new List<DragonInfo>();
 		m_DragonInfos.Add(l_Dragon);
 		m_Gems = m_StartingGems;
+		m_GemsToSpawn = 0;
+		m_FirstTimeOpen = true;
 		m_CurrentDragonID = DragonID.Braebyrn;
 		m_Packs = new List<string>();
 		m_BoughtItems = new List<string>();

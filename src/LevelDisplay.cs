@@ -58,7 +58,8 @@ public class LevelDisplay : MonoBehaviour
     {
         if (m_Timer > 0.0f)
         {
-            m_Timer -= Time.deltaTime;
+            // Stops at 0 so the last frame lands on the target instead of past it.
+            m_Timer = Mathf.Max(m_Timer - Time.deltaTime, 0.0f);
             m_CurrentPerc = (m_TargetPerc - m_InitialPerc) * (1.0f - m_Timer / m_InitialTimer) + m_InitialPerc;
 
             m_Progress.fillAmount = m_CurrentPerc;

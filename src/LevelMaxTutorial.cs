@@ -14,6 +14,7 @@ public class LevelMaxTutorial : BaseTutorial
     /// </summary>
     public void Quit()
     {
+        AudioManager.Instance.Stop(AudioID_Global.ui_powpow);
         FinishTutorial();
     }
 
@@ -27,8 +28,8 @@ public class LevelMaxTutorial : BaseTutorial
 
         // State 1
         m_SM.AddState((int)LevelMaxTutorialState.Level1);
-        // Enter_01 starts the looping-style ui_powpow sound, and it is only stopped when leaving
-        // Level2.
+        // Enter_01 starts the looping-style ui_powpow sound; it is stopped when leaving Level2 or
+        // on Quit.
         m_SM.AddCallback((int)LevelMaxTutorialState.Level1, StateMachine.CallbackType.LOAD, Enter_01);
 
         // State 2

@@ -33,9 +33,6 @@ public class LevelUpItemFX : MonoBehaviour
         // HUDWindow.Instance must exist at Awake. The target is read once, so the button's later
         // moves are not followed.
         m_Target = HUDWindow.Instance.m_FashionBtn.position;
-        // Speed is half the start distance per second, so every flight takes about two seconds.
-        // E.g. 600 units away moves at 300 per second.
-        m_MoveSpeed = (m_Target - m_Transform.position).magnitude * 0.5f;
         this.InitStateMachine();
     }
 
@@ -83,6 +80,10 @@ public class LevelUpItemFX : MonoBehaviour
 
     private void EnterIdle()
     {
+        // Speed is half the start distance per second, so every flight takes about two seconds.
+        // E.g. 600 units away moves at 300 per second. Measured here, once LevelUpItem has placed
+        // the effect where its item stood.
+        m_MoveSpeed = (m_Target - m_Transform.position).magnitude * 0.5f;
         AudioManager.Instance.Play(AudioID_Global.ui_item_added);
     }
 

@@ -17,7 +17,7 @@ public class LockableButton : MonoBehaviour
 
     public bool disabled{
         get{
-            return !Unlocked && m_Button.disabled;
+            return !Unlocked || m_Button.disabled;
         }
         set{
             if(Unlocked)

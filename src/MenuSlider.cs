@@ -88,8 +88,9 @@ public class MenuSlider : MonoBehaviour
 
 	private void OnMovingExit()
 	{
-		// Raises an exception if no callback is registered, because the delegate is invoked
-		// without a null check.
-		m_MoveEndCallbacks();
+		if (m_MoveEndCallbacks != null)
+		{
+			m_MoveEndCallbacks();
+		}
 	}
 }

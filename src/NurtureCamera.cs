@@ -82,9 +82,10 @@ public class NurtureCamera : Singleton<NurtureCamera> {
 
         //Resize the camera bounds + size
         float x = Screen.height / 2f;
-        // Depth from the camera to the scene plane, so the two points below are the world x of the
-        // left and right screen edges at scene depth.
-        float z = transform.position.z - m_SceneBounds.center.z;
+        // Distance from the camera to the scene plane, in front of the camera whichever side of the
+        // scene it stands, so the two points below are the world x of the left and right screen
+        // edges at scene depth.
+        float z = Mathf.Abs(transform.position.z - m_SceneBounds.center.z);
         Vector3 worldPointMin = Camera.main.ScreenToWorldPoint(new Vector3(0f, x, z));
         Vector3 worldPointMax = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, x, z));
 
@@ -128,6 +129,9 @@ public class NurtureCamera : Singleton<NurtureCamera> {
                 input.Up_Evt -= MouseUp;
             }
         }
+        // Still registered when the dragon never came.
+        if (Gameflow.Exists())
+            Gameflow.Instance.UnregisterCallback(Gameflow.GameState.Nurture, Gameflow.CallbackType.Enter, EnterNurture);
 
         base.OnDestroy();
     }

@@ -40,7 +40,7 @@ public class ObjectManipulation : MonoBehaviour {
 			switch (m_Type)
 			{
 				case Type.Position:
-					m_Object.localPosition = m_RandomVector;
+					m_Object.localPosition = m_InitialPosition + m_RandomVector;
 					break;
 				case Type.Rotation:
 					m_Object.localRotation = Quaternion.Euler(m_RandomVector);

@@ -412,7 +412,7 @@ public class RequestManager : Singleton<RequestManager>
 
     private bool IsNurture(RequestType i_Request)
     {
-        return i_Request == RequestType.None || i_Request == RequestType.Rub ||
+        return i_Request == RequestType.Rub ||
             i_Request == RequestType.Poke || i_Request == RequestType.Feed;
     }
 

@@ -17,7 +17,7 @@ public class ScreenSide {
         Vector3 screenPos = i_Camera.WorldToScreenPoint( i_Current );
         // ScreenToWorldPoint reads z as the distance from the camera, so z is rebuilt from the
         // camera offset to keep the object's depth.
-        screenPos.z = (i_Camera.transform.rotation * (i_Current - i_Camera.transform.position)).z;
+        screenPos.z = (Quaternion.Inverse(i_Camera.transform.rotation) * (i_Current - i_Camera.transform.position)).z;
 
         switch (i_Side) {
             case Side.Left:

@@ -195,6 +195,11 @@ public class NurtureTests : GameTest
 	public void ADoneRequestSpawnsItsOrbsAndTheNextOneComesByItself()
 	{
 		EnterNurture();
+		// Stopped with none asked, no request comes.
+		RequestManager.Instance.StopRequests();
+		m_Host.Wait(20.5f);
+		Assert.Equal(RequestManager.RequestType.None, RequestManager.Instance.CurrentRequest);
+
 		RequestManager.Instance.ForceRequest(RequestManager.RequestType.Poke);
 		Run("touch Dragon tap\nsend Dragon ReactionEnded\nwait 3.5");
 		Assert.Equal(RequestManager.RequestType.None, RequestManager.Instance.CurrentRequest);
@@ -223,6 +228,10 @@ public class NurtureTests : GameTest
 		m_Host.Wait(1.6f);
 		Assert.Equal(70, DragonManager.Instance.Gems);
 
+		// A second tap on an orb already flying to the HUD collects it no more.
+		GameObject l_Orb = Pieces("Nurture_Orb")[0];
+		m_Host.Touch(l_Orb, "tap", 0f, 0f);
+		Assert.DoesNotContain("ui_orb_pickup", Printed(() => m_Host.Touch(l_Orb, "tap", 0f, 0f)));
 		Collect("Nurture_Orb");
 		Assert.Equal(20, DragonManager.Instance.CurrentDragon.m_CurrentXP);
 		Restart();
@@ -255,6 +264,17 @@ public class NurtureTests : GameTest
 		Assert.Equal(10, DragonManager.Instance.CurrentDragon.m_CurrentXP);
 		Restart();
 		Assert.Equal(3, DragonManager.Instance.CurrentDragon.CurrentLevel);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void AnXPRingFilledAlmostFullStopsAtItsFillWithNoLevelUp()
+	{
+		EnterNurture();
+		DragonManager.Instance.AddXP(48);
+		m_Host.Wait(2.5f);
+		Assert.Equal(0.96f, HUDWindow.Instance.m_LevelDisplay.m_Progress.fillAmount, 4);
+		Assert.Null(WindowManager.Instance.GetWindow(WindowID.ID.LevelUpPopup));
 		AssertNoErrors();
 	}
 
