@@ -39,13 +39,14 @@ public class FashionControl : MonoBehaviour
 
 	public void EquipAllItems(DragonManager.DragonInfo i_DragonInfo)
 	{
+		// Fetched first: saved wings whose prefab fails to load fall back to them in the loop.
+		m_BaseWingData = DragonManager.Instance.FashionData.GetData(m_Dragon, FashionID.Wings, 0) ;
 		for(int i = 0 ;  i < i_DragonInfo.m_EquippedItems.Count ; ++i)
 		{
 			FashionDatas.Data l_Fashion = DragonManager.Instance.FashionData.GetData(i_DragonInfo.m_EquippedItems[i]) ;
 			EquipItem(l_Fashion) ;
 		}
 
-		m_BaseWingData = DragonManager.Instance.FashionData.GetData(m_Dragon, FashionID.Wings, 0) ;
 		// Base wings are added only when the saved items left the wings slot empty. IsNullOrEmpty
 		// also covers the initial null ID.
 		if(string.IsNullOrEmpty(m_Fashions[6].m_CurrentItemID))
@@ -123,7 +124,8 @@ public class FashionControl : MonoBehaviour
 	public void UnequipItem(FashionDatas.Data i_Data)
 	{
 		Fashion l_Type = m_Fashions[(int)(i_Data.m_Type)] ;
-		if(l_Type.m_CurrentItemID != string.Empty)
+		// IsNullOrEmpty also covers the initial null ID of a slot never equipped.
+		if(!string.IsNullOrEmpty(l_Type.m_CurrentItemID))
 		{
 			if(i_Data.m_Type == FashionID.Tattoos)
 			{

@@ -37,6 +37,8 @@ public class FashionItemAura : GameItem
 		{
 			Singleton<Gameflow>.Instance.UnregisterCallbackAnyState(ChangeScene);
 		}
+
+		MessageManager.RemoveListener("DragonDestroyed", DragonSelf);
 	}
 
 	public override void AddInBone (Transform i_Bone)

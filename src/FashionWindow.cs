@@ -286,7 +286,7 @@ public class FashionWindow : Window
     {
         int l_SortOrder = DragonManager.Instance.FashionData.GetShopInfo(i_Data1.m_Type, i_Data1.m_FashionPosition).m_Level.CompareTo(DragonManager.Instance.FashionData.GetShopInfo(i_Data2.m_Type, i_Data2.m_FashionPosition).m_Level);
 
-        if (l_SortOrder == 0 && i_Data2.m_Owner != DragonManager.Instance.CurrentDragon.m_DragonID)
+        if (l_SortOrder == 0 && (i_Data1.m_Owner != DragonManager.Instance.CurrentDragon.m_DragonID || i_Data2.m_Owner != DragonManager.Instance.CurrentDragon.m_DragonID))
         {
             if (i_Data1.m_Type != FashionID.Tail)
             {
@@ -311,8 +311,7 @@ public class FashionWindow : Window
             l_SortOrder = 1;
         }
 
-        // Ownerless items with no pack go last. If both items are like that, the second check wins
-        // and returns -1.
+        // Ownerless items with no pack go last. Two such items compare equal.
         if (!i_Data1.m_HasOwner && i_Data1.m_Pack == FashionPack.None)
         {
             l_SortOrder = 1;
@@ -320,7 +319,7 @@ public class FashionWindow : Window
 
         if (!i_Data2.m_HasOwner && i_Data2.m_Pack == FashionPack.None)
         {
-            l_SortOrder = -1;
+            l_SortOrder = (!i_Data1.m_HasOwner && i_Data1.m_Pack == FashionPack.None) ? 0 : -1;
         }
 
         return l_SortOrder;
