@@ -115,6 +115,7 @@ public class AdventureItems : MonoBehaviour
 		
 		if(m_CurrentTime >= m_CurrentTotalTime || m_CurrentTime < 0)
 		{
+			m_CurrentTime = Mathf.Clamp(m_CurrentTime, 0, m_CurrentTotalTime);
 			m_Direction *= -1;
 		}
 	}

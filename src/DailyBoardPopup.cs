@@ -50,8 +50,8 @@ public class DailyBoardPopup : DRAVATRO_LayerWindow.Window
 
 	private bool m_Stamped;
 	/// <summary>
-	/// Defaults to true. ShowOnly must run before Start (through the load callback) for the view
-	/// mode to change anything in Start.
+	/// Defaults to true. ShowOnly must run before Start, or in the load callback that Start runs,
+	/// for the view mode to change anything in Start.
 	/// </summary>
 	private bool m_Rewarding = true;
 	private int m_PageNumber = 1;
@@ -76,8 +76,6 @@ public class DailyBoardPopup : DRAVATRO_LayerWindow.Window
 
 		Singleton<TutorialManager>.Instance.StopTutorial();
 
-		if (!m_Rewarding) Singleton<TutorialManager>.Instance.EnterDailyBoard();
-			
 		// init
 		m_Button.GetComponent<EventButton>().disabled = true;
 
@@ -89,6 +87,8 @@ public class DailyBoardPopup : DRAVATRO_LayerWindow.Window
 			m_LoadedCallback(this);
 			m_LoadedCallback = null;
 		}
+
+		if (!m_Rewarding) Singleton<TutorialManager>.Instance.EnterDailyBoard();
 
 		// delay button
 		if (!m_Rewarding) DelayButton();

@@ -194,8 +194,9 @@ public class DailyRewardPopup : Window
                     {
                         RewardDisplayInfo first = FirstItem;
                         // A display that passes m_MaxPos wraps to one item width left of the
-                        // leftmost display, so the reel loops without gaps.
-                        p.x = first.m_Transform.localPosition.x - m_ItemWidth + speed;
+                        // leftmost display, so the reel loops without gaps. A leftmost display
+                        // later in the list has not moved yet this frame, so its step is added.
+                        p.x = first.m_Transform.localPosition.x - m_ItemWidth + (Array.IndexOf(m_RewardDisplays, first) > i ? speed : 0);
                         m_RewardDisplays[i].m_Transform.localPosition = p;
 
                         // Items move right, so the new leftmost display shows the reward one index

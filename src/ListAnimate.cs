@@ -28,6 +28,7 @@ public class ListAnimate : MonoBehaviour
 		m_Transform = GetComponent<RectTransform>();
 
         m_CurrentVector = m_Transform.anchoredPosition;
+        m_CurrentPos = m_CurrentVector.x;
 
         m_Direction = 0.0f;
 	}

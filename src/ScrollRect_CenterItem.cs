@@ -73,9 +73,10 @@ public class ScrollRect_CenterItem : MonoBehaviour {
 			{
 				_beingDrag = false;
 				_centerItem = true;
-				// Moves the content by the offset between the chosen panel and the scroll rect,
-				// putting that panel at the rect's position.
-				_finalPos = (_content.position + (_scrollRect.transform.position - _panels[GetCurrentItem()].position));
+				// Moves the content along the scroll axis by the offset between the chosen panel and
+				// the scroll rect, putting that panel at the rect's position. Each snap starts a fresh PID.
+				_finalPos = (_content.position + Vector3.Scale(_scrollRect.transform.position - _panels[GetCurrentItem()].position, _horizontal ? Vector3.right : Vector3.up));
+				m_PID = new PID(m_PID.pFactor, m_PID.iFactor, m_PID.dFactor);
 			}
 		}
 
@@ -117,17 +118,20 @@ public class ScrollRect_CenterItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Splits the normalized x position into equal slots: with 4 panels, x = 0.6 gives 0.6 / 0.25 =
-	/// 2.4, item 2; x = 1 gives 4, clamped to 3.
+	/// Splits the normalized position along the scroll axis into equal slots: with 4 panels, x = 0.6
+	/// gives 0.6 / 0.25 = 2.4, item 2; x = 1 gives 4, clamped to 3, and past the start, 0. Vertically
+	/// the first panel is at the top (y = 1), so 1 - y is split.
 	/// </summary>
 	public int GetCurrentItem()
 	{
 		float step = 1.0f / _panels.Count;
-		float realValue = _lastPos.x / step;
+		float realValue = (_horizontal ? _lastPos.x : 1.0f - _lastPos.y) / step;
 		int currentItem = (int)realValue;
 
 		if(currentItem > _panels.Count -1)
 			currentItem = _panels.Count - 1;
+		if(currentItem < 0)
+			currentItem = 0;
 		
 		return currentItem;
 	}

@@ -87,8 +87,8 @@ public class ScrollableMap : MonoBehaviour
 	public void OnDrag(PointerEventData i_Event)
 	{
 		m_AlreadyMoved = true;
-		// Scales the pointer delta by Screen.height / 768 before it is applied to the map.
-		m_CurrentDelta = i_Event.delta*m_ScaleMenu;
+		// Divides the pointer delta by Screen.height / 768, from pixels to the 768-high view's units.
+		m_CurrentDelta = i_Event.delta/m_ScaleMenu;
 		MoveMap(m_CurrentDelta);
 	}
 	

@@ -1,5 +1,6 @@
 using System;
 using DRAVATRO_LayerWindow;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -99,6 +100,28 @@ public class AdventureTests : GameTest
 		Assert.Equal(Adventure.State.Ongoing, l_Adventure.m_State);
 		Assert.Null(Popup<CompletedAdventurePopup>(WindowID.ID.CompletedAdventurePopup));
 		Assert.True(Popup<OngoingAdventurePopup>(WindowID.ID.OngoingAdventurePopup).m_AnimTop.GetBool("NotEnoughGems"));
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TheRescuedPrincessTurnsBackAfterAFrameThatOvershootsHerPath()
+	{
+		OpenMap();
+		Adventure l_Adventure = StartFirst();
+		l_Adventure.m_Type = AdventureType.Rescue;
+		Tap(l_Adventure);
+		// The popup's Animation Event shows its camera, which holds her.
+		Run("send OngoingAdventurePopup AddImgs");
+		// Her path (art, not in the prefab): 100 along x in the default 2 s, on a straight curve.
+		AdventureItems l_Princess = UnityEngine.Object.FindObjectOfType<AdventureItems>();
+		l_Princess.m_EndPos = l_Princess.m_EndPos2 = new Vector3(100f, 0f, 0f);
+		l_Princess.m_Curve = l_Princess.m_Curve2 = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+		l_Princess.SetHorizontal();
+
+		// A 2.5 s hitch ends her path half a second late; one second of frames brings her halfway back.
+		Player.Frame(2.5f);
+		m_Host.Wait(1f);
+		Assert.InRange(l_Princess.transform.localPosition.x, 45f, 55f);
 		AssertNoErrors();
 	}
 }

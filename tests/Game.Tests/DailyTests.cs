@@ -74,6 +74,9 @@ public class DailyTests : GameTest, IDisposable
 		Assert.True(Host.Find("DailyBoardPopup/Scroll/Content/Page0/Cell0/Stamp").GetComponent<Animator>().GetBool("Stamped"));
 
 		DailyRewardPopup.RewardInfo l_Reward = Spin();
+		// The reel kept its displays one item width (130) apart through every wrap.
+		float[] l_Xs = ((DailyRewardPopup)Open(WindowID.ID.DailyRewardPopup)).m_RewardDisplays.Select(d => d.m_Transform.localPosition.x).OrderBy(x => x).ToArray();
+		Assert.All(l_Xs.Skip(1).Zip(l_Xs, (b, a) => b - a), g => Assert.InRange(g, 129.9f, 130.1f));
 		m_Host.Wait(4f);
 		Collectable[] l_Pieces = UnityEngine.Object.FindObjectsOfType<Collectable>();
 		Assert.NotEmpty(l_Pieces);
