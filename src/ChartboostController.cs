@@ -37,6 +37,7 @@ public class ChartboostController : Singleton<ChartboostController>
 	{
 		base.OnDestroy();
 		
+		Chartboost.didInitialize -= Initialized;
 		Chartboost.didPauseClickForConfirmation -= ShowAgeGate;
 		Chartboost.didDismissInterstitial -= AdDismissed;
 		Chartboost.didFailToLoadInterstitial -= AdFailed;
@@ -110,22 +111,23 @@ public class ChartboostController : Singleton<ChartboostController>
 	}
 
 	/// <summary>
-	/// The callback is stored and run straight away by FinishAd, right after the interstitial is
-	/// requested.
+	/// The callback is stored and run by FinishAd once the interstitial is dismissed or fails to
+	/// load.
 	/// </summary>
 	void ShowAd( string _location, Callback _callback )
 	{
 		m_AdCompleted = _callback;
 		Singleton<ChartBoostManager>.Instance.ShowInterstitial( _location );
-		FinishAd();
 	}
 	
 	void AdDismissed( CBLocation _location )
 	{
+		FinishAd();
 	}
 
 	void AdFailed( CBLocation _location, CBImpressionError _error )
 	{
+		FinishAd();
 	}
 
 	void FinishAd()

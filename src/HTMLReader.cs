@@ -34,7 +34,7 @@ public class HTMLReader
 						//adjust (probably better to use a byte array
 						
 						char[] cs = new char[80];
-						reader.Read(cs, 0, cs.Length);
+						reader.ReadBlock(cs, 0, cs.Length);
 						
 						foreach(char ch in cs)
 						{
@@ -128,10 +128,10 @@ public class HTMLReader
 		request.CachePolicy = new RequestCachePolicy( RequestCacheLevel.NoCacheNoStore );
 		try
 		{
-			HttpWebResponse response = ( HttpWebResponse )request.GetResponse();
+			using HttpWebResponse response = ( HttpWebResponse )request.GetResponse();
 			if ( response.StatusCode == HttpStatusCode.OK )
 			{
-				StreamReader stream = new StreamReader( response.GetResponseStream() );
+				using StreamReader stream = new StreamReader( response.GetResponseStream() );
 				string html = stream.ReadToEnd();
 				
 				string time = Regex.Match( html, @"(?<=\btime="")[^""]*").Value;

@@ -117,8 +117,8 @@ public class ShopScrollPanel : MonoBehaviour
       }
 
       // Discount = 100 minus the bundle price as a percent of the summed item prices. For example,
-      // bundle 6 and items 10 gives 40%. Items with no store info count as 0.
-      int percent= 100 - Mathf.RoundToInt( (line.GetPrice() / price)*100.0f );
+      // bundle 6 and items 10 gives 40%. Items with no store info count as 0; with none, 0%.
+      int percent= (price > 0.0f) ? 100 - Mathf.RoundToInt( (line.GetPrice() / price)*100.0f ) : 0;
 
       m_RebateLabel.text= "<size=+20>" + percent + "%</size> " + Singleton<LocalizationManager>.Instance.GetString (LocID.id_Shop_Discount);
     }
@@ -261,8 +261,9 @@ public class ShopScrollPanel : MonoBehaviour
   {
     if (i_Success)
     {
-      // Subscribes before BuyItem so a success raised during the call is still caught. The handler
-      // removes itself in PurchaseCallback.
+      // Subscribes before BuyItem so a success raised during the call is still caught, once however
+      // often Buy is tapped. The handler removes itself in PurchaseCallback, or in OnDestroy.
+      ShopManager.OnPurchaseSuccess -= PurchaseCallback;
       ShopManager.OnPurchaseSuccess += PurchaseCallback;
       Singleton<ShopManager>.Instance.BuyItem( m_Data.m_ShopID );
     }
@@ -275,6 +276,11 @@ public class ShopScrollPanel : MonoBehaviour
     // Saves after the panels have refreshed to the new purchase state.
     Singleton<SaveGameManager>.Instance.SaveAllData();
 
+    ShopManager.OnPurchaseSuccess -= PurchaseCallback;
+  }
+
+  void OnDestroy()
+  {
     ShopManager.OnPurchaseSuccess -= PurchaseCallback;
   }
 }

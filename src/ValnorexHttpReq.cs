@@ -175,10 +175,10 @@ public class ValnorexHttpReq
     {
         if (method == "GET")
         {
-            // A random cachebust parameter is appended to the stored qs on every call, so that GET
-            // responses are not served from a cache.
-            QsAdd("cachebust", rng.Next().ToString());
-            return new WWW(url + qs, null, headers);
+            // A random cachebust parameter is appended to this call's URL, not to the stored qs, so
+            // that GET responses are not served from a cache.
+            var cachebust = (qs.Length > 0 ? "&" : "?") + "cachebust=" + rng.Next();
+            return new WWW(url + qs + cachebust, null, headers);
         }
         if (method != "POST")
         {

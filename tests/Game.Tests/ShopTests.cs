@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using DRAVATRO_LayerWindow;
 using TMPro;
@@ -166,6 +167,18 @@ public class ShopTests : GameTest
 		Assert.Equal(Loc(LocID.id_Shop_PurchaseFailed_Title), Text("MessagePopup/m_TitleLabel"));
 		Assert.False(DragonManager.Instance.IsDragonUnlocked(DragonID.Nevermore));
 		Assert.Equal(50, Gems);
+		AssertNoErrors();
+	}
+
+	[Fact]
+	public void TwoRefusedPurchasesLeaveNoPanelListeningOnceTheShopCloses()
+	{
+		OpenFromSelector();
+		BuyWithMoney("nevermore");
+		Run("send MessagePopup OnClick_Resume\nwait 0.1");
+		BuyWithMoney("nevermore");
+		Run("send MessagePopup OnClick_Resume\nwait 0.1\nsend ShopWindow OnClick_Close\nwait 1");
+		Assert.Null(typeof(ShopManager).GetField("OnPurchaseSuccess", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 		AssertNoErrors();
 	}
 
