@@ -28,7 +28,7 @@ public class FlightCloud : MonoBehaviour
 	{
 		if(m_UsedLayers.Count > 0)
 		{
-			m_UsedLayers.Clear();
+			m_UsedLayers.Remove(m_Sprite.sortingOrder);
 		}
 	}
 }

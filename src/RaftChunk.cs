@@ -70,13 +70,13 @@ public class RaftChunk : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns spawned gems and obstacles still parented under markers before the chunk itself is
-    /// pooled; big gems are not matched by either tag here.
+    /// Returns spawned gems, big gems and obstacles still parented under markers before the chunk
+    /// itself is pooled.
     /// </summary>
     private void PoolOnDestroy() {
         for (int i = 0; i < m_Children.Count; ++i) {
             for (int j = 0; j < m_Children[i].childCount; ++j) {
-                if (m_Children[i].GetChild(j).CompareTag(RaftGame.Instance.m_CollectableTag)) {
+                if (m_Children[i].GetChild(j).CompareTag(RaftGame.Instance.m_CollectableTag) || m_Children[i].GetChild(j).CompareTag(RaftGame.Instance.m_BigGemTag)) {
                     PoolManager.Instance.PoolObject(m_Children[i].GetChild(j).gameObject);
                 } else if (m_Children[i].GetChild(j).CompareTag(RaftGame.Instance.m_CloudTag)) {
                     PoolManager.Instance.PoolObject(m_Children[i].GetChild(j).gameObject);

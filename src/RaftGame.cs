@@ -113,7 +113,7 @@ public class RaftGame : BaseTraining<RaftGame> {
 
     public override void OnDestroy() {
         base.OnDestroy();
-        AudioManager.Instance.Stop(AudioID_Global.gp_floating_log_event);
+        AudioManager.Instance.Stop(AudioID_Global.gp_floating_log1);
         MessageManager.RemoveListener("GameEnded", EndGame);
     }
 

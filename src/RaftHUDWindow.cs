@@ -146,9 +146,8 @@ public class RaftHUDWindow : DRAVATRO_LayerWindow.Window
     //  -------------------------------------------------------------------------------
     void Quit(bool i_Completed)
     {
-        // The activity is reported as finished with true whether the player quit or completed;
-        // i_Completed is not read here.
-        RequestManager.Instance.ActivityFinished(RequestManager.RequestType.Raft, true);
+        // Only a completed run counts as finishing the activity; quitting does not.
+        RequestManager.Instance.ActivityFinished(RequestManager.RequestType.Raft, i_Completed);
 
         // The next state, scene and window are set before the transition window is added so it
         // reads them.

@@ -102,8 +102,10 @@ public class MinigameTests : GameTest
 		AssertNoErrors();
 	}
 
-	[Fact]
-	public void RaftLanesGemsAndObstaclesAtTheTopLevelPayDouble()
+	/// <summary>
+	/// The dragon up to the top level (the raft's), its tutorial done, the mini-games' menu open.
+	/// </summary>
+	void ToTheTopLevel()
 	{
 		EnterNurture();
 		while(DragonManager.Instance.CurrentDragon.CurrentLevel < 9)
@@ -112,6 +114,12 @@ public class MinigameTests : GameTest
 			DragonManager.Instance.CompleteLevelUp();
 		}
 		Run("wait 1.5\nsend TutorialPopup OnClick_Next\nwait 0.2\nsend TutorialPopup OnClick_Next\nwait 0.2\nsend Dragon WinFinished\ntouch MinigameBtn tap\nwait 1");
+	}
+
+	[Fact]
+	public void RaftLanesGemsAndObstaclesAtTheTopLevelPayDouble()
+	{
+		ToTheTopLevel();
 		Play("touch RaftBtn tap", "Raft");
 		Assert.Equal(Gameflow.GameState.Raft, Gameflow.Instance.CurrentState);
 
@@ -136,6 +144,13 @@ public class MinigameTests : GameTest
 		float l_Step = Dragon.Instance.transform.position.z - l_Dragon;
 		float l_RiverStep = Math.Min(l_Before[0] - l_River[0].localPosition.z, l_Before[1] - l_River[1].localPosition.z);
 		Assert.InRange(l_RiverStep, l_Step * 0.99f, l_Step * 1.01f);
+
+		// The chunks left behind go back to the pool with the gems they hold: one big gem at most
+		// is out under each marker of the reused chunks.
+		m_Host.Wait(RaftGame.Instance.GetTimeLeft() - 1f);
+		Transform[] l_Markers = Host.Find("Chunk Parent").GetComponentsInChildren<Transform>(true).Where(t => t.name == "BigGem0").ToArray();
+		Assert.NotEmpty(l_Markers);
+		Assert.All(l_Markers, m => Assert.InRange(m.Cast<Transform>().Count(g => g.gameObject.activeSelf), 0, 1));
 
 		// Level index 9 doubles the award.
 		Finish(RaftGame.Instance.GetTimeLeft(), "+8");
@@ -169,6 +184,22 @@ public class MinigameTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		CollectGems();
 		Assert.Equal(51, DragonManager.Instance.Gems);
+		AssertNoErrors();
+	}
+
+	/// <summary>
+	/// The dragon asked for the raft: quitting it from the pause popup fulfils no request (no orbs).
+	/// </summary>
+	[Fact]
+	public void QuittingTheRaftLeavesItsRequestUnfulfilled()
+	{
+		ToTheTopLevel();
+		RequestManager.Instance.ForceRequest(RequestManager.RequestType.Raft);
+		Play("touch RaftBtn tap", "Raft");
+		Run("back\nwait 0.1\nback\nwait 1\nsend HUDWindow ActivateFinish\nwait 3");
+		Assert.Equal(Gameflow.GameState.Nurture, Gameflow.Instance.CurrentState);
+		Assert.Equal(RequestManager.RequestType.Raft, RequestManager.Instance.CurrentRequest);
+		Assert.Empty(Object.FindObjectsOfType<Collectable>().Where(c => c.name == "Nurture_Orb"));
 		AssertNoErrors();
 	}
 }
