@@ -199,7 +199,7 @@ public class MinigameTests : GameTest
 		Run("back\nwait 0.1\nback\nwait 1\nsend HUDWindow ActivateFinish\nwait 3");
 		Assert.Equal(Gameflow.GameState.Nurture, Gameflow.Instance.CurrentState);
 		Assert.Equal(RequestManager.RequestType.Raft, RequestManager.Instance.CurrentRequest);
-		Assert.Empty(Object.FindObjectsOfType<Collectable>().Where(c => c.name == "Nurture_Orb"));
+		Assert.DoesNotContain(Object.FindObjectsOfType<Collectable>(), c => c.name == "Nurture_Orb");
 		AssertNoErrors();
 	}
 }
