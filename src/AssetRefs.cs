@@ -49,7 +49,7 @@ public class AssetRefs : Singleton<AssetRefs>
 		return l_Asset.m_Icon.Load<Sprite>();
     }
 
-    public int GetObrCount(int i_Count)
+    public int GetOrbCount(int i_Count)
     {
         OrbAsset l_Asset = null;
         int l_MinCount = -1;

@@ -75,7 +75,7 @@ public class CollectableSpawner : MonoBehaviour
 	{
 		if (gameObject.activeSelf)
 		{
-			int l_nb = Singleton<AssetRefs>.Instance.GetObrCount (i_Value);
+			int l_nb = Singleton<AssetRefs>.Instance.GetOrbCount (i_Value);
 			if (i_Type == Collectable.Type.Gem)
 			{
 				l_nb = Singleton<AssetRefs>.Instance.GetGemCount (i_Value);
