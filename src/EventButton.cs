@@ -103,7 +103,7 @@ public class EventButton : MonoBehaviour,
 
 		//Arguments
 		//------------
-		public ArgumentType m_ArgumentType = 0;
+		public ArgumentType m_ArgumentType = ArgumentType.Void;
 		public int			m_ArgInt = 0;
 		public float		m_ArgFloat = 0;
 		public bool			m_ArgBool = false;
