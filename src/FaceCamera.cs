@@ -18,9 +18,9 @@ public class FaceCamera : MonoBehaviour {
 		// An empty list rotates this object instead.
 		if(m_GameObjects.Length > 0 )
 		{
-			foreach(GameObject gameObject in m_GameObjects)
+			foreach(GameObject l_Target in m_GameObjects)
 			{
-				gameObject.transform.rotation = m_Camera.transform.rotation;
+				l_Target.transform.rotation = m_Camera.transform.rotation;
 			}
 		}
 		else
