@@ -19,8 +19,7 @@ public class AnimStateSpeed : StateMachineBehaviour
 	{
 		m_PrevSpeed = i_Animator.speed;
 		
-		float speed = Random.Range(m_MinSpeed, m_MaxSpeed);
-		i_Animator.speed = speed;
+		i_Animator.speed = Random.Range(m_MinSpeed, m_MaxSpeed);
 	}
 
 	public override void OnStateExit(Animator i_Animator, AnimatorStateInfo i_StateInfo, int i_LayerIndex) 
