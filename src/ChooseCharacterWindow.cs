@@ -228,16 +228,12 @@ public class ChooseCharacterWindow : DRAVATRO_LayerWindow.Window
 	void SetupScreen()
 	{
 		int i;
-		int t_OpenedPets = 0;
 		Vector3 t_InitialPos = m_ScrollCam.transform.position;
 		for(i=0; i < m_AvailableDragons.Count; i++)
 		{
 			m_NewPos.x = t_InitialPos.x + (i * m_Spacing);
 			m_NewPos.y = t_InitialPos.y + m_YOffset;
 			m_NewPos.z = t_InitialPos.z + m_ZOffset;
-
-			if(Singleton<DragonManager>.Instance.IsDragonUnlocked(m_AvailableDragons[i].m_ID))
-				t_OpenedPets++;
 
 			m_CarouselInfos.Add(new CarouselInfo(m_NewPos));
 		}

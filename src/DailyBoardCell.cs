@@ -53,7 +53,7 @@ public class DailyBoardCell : MonoBehaviour
 	/// </summary>
 	GameObject LoadFX(GameObject prefab)
 	{
-		GameObject fxObject = GameObject.Instantiate(prefab) as GameObject;
+		GameObject fxObject = GameObject.Instantiate(prefab);
 		fxObject.transform.SetParent(this.transform);
 		fxObject.transform.localPosition = Vector3.zero;
 		fxObject.transform.localScale = Vector3.one;
@@ -65,8 +65,7 @@ public class DailyBoardCell : MonoBehaviour
 	{
 		popup = WindowManager.Instance.GetWindow(WindowID.ID.DailyBoardPopup) as DailyBoardPopup;
 
-		int currentDay = 0;
-		DragonID dragonId = DailyRewardManager.Instance.GetDragonInCell(currentDay, m_Index);
+		DragonID dragonId = DailyRewardManager.Instance.GetDragonInCell(0, m_Index);
 		if (dragonId != DragonID.None)
 		{
 			LoadStamp(dragonId);
@@ -160,11 +159,9 @@ public class DailyBoardCell : MonoBehaviour
 		int currentCellIndex = DailyRewardManager.Instance.GetCurrentCellIndex();
 		// m_Index already counts over all pages, as the grid and LoadStamp read it (adding the page,
 		// still 1 before GoToPage, put every icon 15 cells off).
-		int cellIndexAllPages = m_Index;
-		
 		// Rewards before the current cell were already collected, so their effect starts in the
 		// stamped state.
-		if(cellIndexAllPages < currentCellIndex)
+		if(m_Index < currentCellIndex)
 		{
 			cellObject.GetComponent<Animator>().SetBool("Stamped", true);
 		}

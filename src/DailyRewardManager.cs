@@ -155,8 +155,7 @@ public class DailyRewardManager : Singleton<DailyRewardManager>
     /// </summary>
     public int GetCurrentCellIndex()
     {
-        int i = 0;
-        for (int j = i; j < m_DailyInfos.Count; ++j)
+        for (int j = 0; j < m_DailyInfos.Count; ++j)
         {
             if (m_DailyInfos[j].m_DragonID == DragonID.None)
             {
@@ -171,8 +170,7 @@ public class DailyRewardManager : Singleton<DailyRewardManager>
     {
         // Walks back from the newest stamp, so the most recent day for that dragon wins. A dragon
         // with no stamp gets the server's yesterday, which makes a reward due.
-        int i = GetCurrentCellIndex() - 1;
-        for (int j = i; j >= 0; --j)
+        for (int j = GetCurrentCellIndex() - 1; j >= 0; --j)
         {
             if (m_DailyInfos[j].m_DragonID == i_ID)
             {
