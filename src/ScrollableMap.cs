@@ -21,8 +21,6 @@ public class ScrollableMap : MonoBehaviour
 	private float m_MaxH = 0;
 	private Vector3 m_CurrentDelta = Vector3.zero;
 	
-	private Vector3 m_Temp1 = Vector3.zero;
-	private Vector3 m_Temp2 = Vector3.zero;
 	private float m_ScaleMenu = 0;
 	private bool m_MoveY = true;
 	private bool m_MoveX = true;
@@ -39,12 +37,12 @@ public class ScrollableMap : MonoBehaviour
 		{
 			// Example on a 16:9 screen: 768 * 1.777 gives 1365, so the scale is 1365 / 1500 =
 			// 0.91.
-			int l_Height = (int)(768*((float)Screen.width/(float)Screen.height));
-			l_Scale = l_Height/1500.0f;
+			int l_Width = (int)(768*((float)Screen.width/Screen.height));
+			l_Scale = l_Width/1500.0f;
 			m_BG.localScale = Vector3.one*l_Scale;
 			
 			m_MoveX = false;
-			if((float)Screen.width/(float)Screen.height == 4.0f/3.0f)
+			if((float)Screen.width/Screen.height == 4.0f/3.0f)
 				m_MoveY = false;
 		}
 		
@@ -54,8 +52,8 @@ public class ScrollableMap : MonoBehaviour
 		float l_W = l_Rect.rect.width*l_Scale;
 		float l_H = l_Rect.rect.height*l_Scale;
 		
-		float l_ScreenSizeC = (float)Screen.width/(float)Screen.height;
-		float l_NewWidth = 768*l_ScreenSizeC;
+		float l_AspectRatio = (float)Screen.width/Screen.height;
+		float l_NewWidth = 768*l_AspectRatio;
 		
 		// While the map is larger than the 768-high view, m_MinW is the largest allowed x and
 		// m_MaxW the smallest. m_MinH and m_MaxH follow the same rule for y.
@@ -68,7 +66,7 @@ public class ScrollableMap : MonoBehaviour
 		
 		foreach (FingerInput l_Input in m_Inputs)
 		{
-			l_Input.Drag_Evt += new FingerInput.CallbackEvent(OnDrag);
+			l_Input.Drag_Evt += OnDrag;
 		}
 	}
 	
