@@ -29,13 +29,13 @@ public class DailyInfo : DravatroSerialization.IDravatroSerializable
 
     public DravatroSerialization.IDravatroSerializable ReadBinary(System.IO.BinaryReader aInput)
     {
-        int loBuffer = -1;
+        int loDragonID = -1;
         long loDateTicks = -1L;
-        DravatroSerialization.DravatroSerializer<int>.Read(aInput, ref loBuffer);
+        DravatroSerialization.DravatroSerializer<int>.Read(aInput, ref loDragonID);
         // Field order must match WriteBinary: an int id, then the tick count as a long. Swapping
         // either side breaks existing save data.
         DravatroSerialization.DravatroSerializer<long>.Read(aInput, ref loDateTicks);
-        m_DragonID = (DragonID)loBuffer;
+        m_DragonID = (DragonID)loDragonID;
         // The DateTime kind is not stored, so a loaded date comes back unspecified even if it was
         // saved as local.
         m_LastDayChecked = new DateTime(loDateTicks);

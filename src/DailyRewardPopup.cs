@@ -66,10 +66,6 @@ public class DailyRewardPopup : Window
     private float m_MaxRotation = 25;
     private Vector3 m_CurrentRotation = Vector3.zero;
 
-    private Sprite icoS = null;
-    private Sprite icoM = null;
-    private Sprite icoL = null;
-
     protected override void Awake()
     {
         base.Awake();
@@ -351,20 +347,20 @@ public class DailyRewardPopup : Window
         }
     }
 
-    private void SetReward(RewardDisplayInfo display, int info)
+    private void SetReward(RewardDisplayInfo display, int rewardID)
     {
-        if (m_Rewards[info].m_Type == Collectable.Type.Orb)
+        if (m_Rewards[rewardID].m_Type == Collectable.Type.Orb)
         {
             display.m_Count.text = string.Empty;
-            display.m_Icon.sprite = AssetRefs.Instance.GetOrbIcon(m_Rewards[info].m_Count, true);
+            display.m_Icon.sprite = AssetRefs.Instance.GetOrbIcon(m_Rewards[rewardID].m_Count, true);
         }
         else
         {
-            display.m_Count.text = "+" + m_Rewards[info].m_Count.ToString();
+            display.m_Count.text = "+" + m_Rewards[rewardID].m_Count.ToString();
             display.m_Icon.sprite = m_GemSprite;
         }
 
-        display.m_RewardID = info;
+        display.m_RewardID = rewardID;
     }
 
     private void GiveReward()
