@@ -49,7 +49,7 @@ public class FashionControl : MonoBehaviour
 
 		// Base wings are added only when the saved items left the wings slot empty. IsNullOrEmpty
 		// also covers the initial null ID.
-		if(string.IsNullOrEmpty(m_Fashions[6].m_CurrentItemID))
+		if(string.IsNullOrEmpty(m_Fashions[(int)FashionID.Wings].m_CurrentItemID))
 		{
 			EquipItem(m_BaseWingData) ;
 		}
@@ -101,9 +101,9 @@ public class FashionControl : MonoBehaviour
 			}
 			else
 			{
-				l_Type.m_CurrentItem = Instantiate(l_Prefab) as GameObject ;
+				l_Type.m_CurrentItem = Instantiate(l_Prefab) ;
 
-				DontDestroyOnLoad(l_Type.m_CurrentItem.gameObject) ;
+				DontDestroyOnLoad(l_Type.m_CurrentItem) ;
 
 				// Feet, tail and wings are skinned to the dragon's own bones. Other pieces are
 				// attached through a bone under this transform.
