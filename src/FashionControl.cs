@@ -57,22 +57,22 @@ public class FashionControl : MonoBehaviour
 
 	public Fashion EquipItem(FashionDatas.Data i_Data)
 	{
-		Fashion l_Type = m_Fashions[(int)(i_Data.m_Type)] ;
+		Fashion l_Slot = m_Fashions[(int)(i_Data.m_Type)] ;
 		// A different item in the slot is removed first. Equipping the ID already there spawns
 		// nothing and returns the slot.
-		if(l_Type.m_CurrentItemID != string.Empty && l_Type.m_CurrentItemID != i_Data.m_UniqueID)
+		if(l_Slot.m_CurrentItemID != string.Empty && l_Slot.m_CurrentItemID != i_Data.m_UniqueID)
 		{
-			if(l_Type.m_CurrentItem != null)
+			if(l_Slot.m_CurrentItem != null)
 			{
-				l_Type.m_CurrentItem.GetComponent<GameItem>().Remove() ;
+				l_Slot.m_CurrentItem.GetComponent<GameItem>().Remove() ;
 			}
 
-			l_Type.m_CurrentItemID = string.Empty ;
+			l_Slot.m_CurrentItemID = string.Empty ;
 		}
 
-		if(l_Type.m_CurrentItemID != i_Data.m_UniqueID)
+		if(l_Slot.m_CurrentItemID != i_Data.m_UniqueID)
 		{
-			l_Type.m_CurrentItemID = i_Data.m_UniqueID ;
+			l_Slot.m_CurrentItemID = i_Data.m_UniqueID ;
 
 			GameObject l_Prefab = i_Data.m_Asset.Load<GameObject>() ;
 			if(l_Prefab == null)
@@ -81,7 +81,7 @@ public class FashionControl : MonoBehaviour
 				// null.
 				if(i_Data.m_Type == FashionID.Wings)
 				{
-					l_Type.m_CurrentItemID = string.Empty ;
+					l_Slot.m_CurrentItemID = string.Empty ;
 
 					EquipItem(m_BaseWingData) ;
 				}
@@ -101,31 +101,31 @@ public class FashionControl : MonoBehaviour
 			}
 			else
 			{
-				l_Type.m_CurrentItem = Instantiate(l_Prefab) ;
+				l_Slot.m_CurrentItem = Instantiate(l_Prefab) ;
 
-				DontDestroyOnLoad(l_Type.m_CurrentItem) ;
+				DontDestroyOnLoad(l_Slot.m_CurrentItem) ;
 
 				// Feet, tail and wings are skinned to the dragon's own bones. Other pieces are
 				// attached through a bone under this transform.
 				if(i_Data.m_Type == FashionID.Feet || i_Data.m_Type == FashionID.Tail || i_Data.m_Type == FashionID.Wings)
 				{
-					l_Type.m_CurrentItem.GetComponent<FashionItemSkinned>().AddSkinnedInRoot(m_Root, m_Bones, m_Dragon) ;
+					l_Slot.m_CurrentItem.GetComponent<FashionItemSkinned>().AddSkinnedInRoot(m_Root, m_Bones, m_Dragon) ;
 				}
 				else
 				{
-					l_Type.m_CurrentItem.GetComponent<GameItem>().AddInBone(this.transform) ;
+					l_Slot.m_CurrentItem.GetComponent<GameItem>().AddInBone(this.transform) ;
 				}
 			}
 		}
 
-		return l_Type ;
+		return l_Slot ;
 	}
 
 	public void UnequipItem(FashionDatas.Data i_Data)
 	{
-		Fashion l_Type = m_Fashions[(int)(i_Data.m_Type)] ;
+		Fashion l_Slot = m_Fashions[(int)(i_Data.m_Type)] ;
 		// IsNullOrEmpty also covers the initial null ID of a slot never equipped.
-		if(!string.IsNullOrEmpty(l_Type.m_CurrentItemID))
+		if(!string.IsNullOrEmpty(l_Slot.m_CurrentItemID))
 		{
 			if(i_Data.m_Type == FashionID.Tattoos)
 			{
@@ -133,14 +133,14 @@ public class FashionControl : MonoBehaviour
 			}
 			else
 			{
-				GameItem l_Item = l_Type.m_CurrentItem.GetComponent<GameItem>() ;
+				GameItem l_Item = l_Slot.m_CurrentItem.GetComponent<GameItem>() ;
 				if(l_Item != null)
 				{
 					l_Item.Remove() ;
 				}
 			}
 
-			l_Type.m_CurrentItemID = string.Empty ;
+			l_Slot.m_CurrentItemID = string.Empty ;
 		}
 
 		// Unequipping wings always puts the base wings back.

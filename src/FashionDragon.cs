@@ -59,7 +59,7 @@ public class FashionDragon : BaseDragon
 	/// </summary>
 	public void EquipItem(FashionDatas.Data i_Data)
 	{
-		FashionControl.Fashion l_Fsh = m_FashionControl.EquipItem(i_Data);
+		FashionControl.Fashion l_Slot = m_FashionControl.EquipItem(i_Data);
 
 		switch(i_Data.m_Type)
 		{
@@ -78,9 +78,9 @@ public class FashionDragon : BaseDragon
 			PlayFxEquip(false, m_BoneTail);
 			break;
 		default:
-			if(l_Fsh != null)
+			if(l_Slot != null)
 			{
-				PlayFxEquip(false, l_Fsh.m_CurrentItem.transform);
+				PlayFxEquip(false, l_Slot.m_CurrentItem.transform);
 			}
 			break;
 		}
@@ -94,10 +94,10 @@ public class FashionDragon : BaseDragon
 	{
 		string l_Effect = i_Big ? "fxEquipItemBig" : "fxEquipItem" ;
 		// Pooled effect looked up by name. Nothing is placed when the pool returns null.
-		GameObject l_Itm = PoolManager.Instance.GetObjectForType(l_Effect, false);
-		if(l_Itm != null)
+		GameObject l_Fx = PoolManager.Instance.GetObjectForType(l_Effect, false);
+		if(l_Fx != null)
 		{
-			l_Itm.transform.position = i_Parent.position;
+			l_Fx.transform.position = i_Parent.position;
 		}
 	}
 

@@ -63,16 +63,16 @@ public class FashionRefs : Singleton<FashionRefs>
 	public bool IsTheSame (List<string> i_List1, List<string> i_List2)
 	{
 		int l_Found = 0;
-		List<string> l_Found1 = new List<string>(i_List1);
+		List<string> l_Unmatched = new List<string>(i_List1);
 		foreach(string l_String in i_List2)
 		{
-			if(l_Found1.Contains(l_String))
+			if(l_Unmatched.Contains(l_String))
 			{
-				l_Found1.Remove(l_String);
+				l_Unmatched.Remove(l_String);
 				l_Found++;
 			}
 		}
 
-		return l_Found1.Count == 0 && i_List2.Count == l_Found;
+		return l_Unmatched.Count == 0 && i_List2.Count == l_Found;
 	}
 }
