@@ -105,7 +105,7 @@ public class FashionDatas : ScriptableObject
 	/// <summary>
 	/// Only ownerless items in the given pack are returned.
 	/// </summary>
-	public List<Data> GetUniqueIDs(FashionPack i_pack)
+	public List<Data> GetPackItems(FashionPack i_pack)
 	{
 		List<Data> l_Data = new List<Data>() ;
 

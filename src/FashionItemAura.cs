@@ -26,7 +26,7 @@ public class FashionItemAura : GameItem
 			Singleton<Gameflow>.Instance.RegisterCallbackAnyState(ChangeScene);
 		}
 	
-		MessageManager.AddListener("DragonDestroyed", DragonSelf);
+		MessageManager.AddListener("DragonDestroyed", OnDragonDestroyed);
 
 		m_Animator = GetComponent<Animator>();
 	}
@@ -38,7 +38,7 @@ public class FashionItemAura : GameItem
 			Singleton<Gameflow>.Instance.UnregisterCallbackAnyState(ChangeScene);
 		}
 
-		MessageManager.RemoveListener("DragonDestroyed", DragonSelf);
+		MessageManager.RemoveListener("DragonDestroyed", OnDragonDestroyed);
 	}
 
 	public override void AddInBone (Transform i_Bone)
@@ -46,7 +46,7 @@ public class FashionItemAura : GameItem
 		AddInBone_Internal(i_Bone, m_BoneInfo);
 	}
 
-	void DragonSelf ()
+	void OnDragonDestroyed ()
 	{
 	}
 

@@ -9,7 +9,7 @@ public class ShopPackDisplay : MonoBehaviour
 	public void Start()
 	{
 		// Puts every item of the pack on the preview dragon.
-		List<FashionDatas.Data> l_ListFashions = Singleton<DragonManager>.Instance.FashionData.GetUniqueIDs(m_FashionPack);
+		List<FashionDatas.Data> l_ListFashions = Singleton<DragonManager>.Instance.FashionData.GetPackItems(m_FashionPack);
 		foreach (FashionDatas.Data l_FashionData in l_ListFashions)
 		{
 			m_FashionDragon.EquipItem(l_FashionData);
