@@ -23,10 +23,10 @@ public class ShopPackDisplay : MonoBehaviour
 	/// <summary>
 	/// Applies the layer to the object and to every descendant.
 	/// </summary>
-	protected void SetLayerRecursive(Transform i_GO, int i_Layer)
+	protected void SetLayerRecursive(Transform i_Transform, int i_Layer)
 	{
-		i_GO.gameObject.layer = i_Layer;
-		foreach (Transform l_Child in i_GO)
+		i_Transform.gameObject.layer = i_Layer;
+		foreach (Transform l_Child in i_Transform)
 		{
 			SetLayerRecursive(l_Child, i_Layer);
 		}

@@ -101,24 +101,24 @@ public class ShopScrollPanel : MonoBehaviour
       m_PriceLabel = m_AlternatePriceLabel;
     }
 
-    PurchaseManager.ProductInformation line= Singleton<PurchaseManager>.Instance.GetProductInformationByName( m_Data.m_ShopID.ToString(), false );
+    PurchaseManager.ProductInformation productInfo= Singleton<PurchaseManager>.Instance.GetProductInformationByName( m_Data.m_ShopID, false );
 
     // A product the store does not know shows the "unavailable" text instead of a price.
-    m_PriceLabel.text = ( line == null ) ? Singleton<LocalizationManager>.Instance.GetString( LocID.id_Shop_Unavailable ) : line.GetFormattedPrice();
+    m_PriceLabel.text = ( productInfo == null ) ? Singleton<LocalizationManager>.Instance.GetString( LocID.id_Shop_Unavailable ) : productInfo.GetFormattedPrice();
 
-    if (line != null && m_Data is ShopDatas.MultipleItemData)
+    if (productInfo != null && m_Data is ShopDatas.MultipleItemData)
     {
       ShopDatas.MultipleItemData data= (ShopDatas.MultipleItemData) m_Data;
       float price= 0.0f;
-      foreach (string product in data.m_UnlockShopIDs)
+      foreach (string itemID in data.m_UnlockShopIDs)
       {
-        PurchaseManager.ProductInformation l= Singleton<PurchaseManager>.Instance.GetProductInformationByName( product, false );
-        price+= (l!=null)? l.GetPrice() : 0.0f;
+        PurchaseManager.ProductInformation itemInfo= Singleton<PurchaseManager>.Instance.GetProductInformationByName( itemID, false );
+        price+= (itemInfo!=null)? itemInfo.GetPrice() : 0.0f;
       }
 
       // Discount = 100 minus the bundle price as a percent of the summed item prices. For example,
       // bundle 6 and items 10 gives 40%. Items with no store info count as 0; with none, 0%.
-      int percent= (price > 0.0f) ? 100 - Mathf.RoundToInt( (line.GetPrice() / price)*100.0f ) : 0;
+      int percent= (price > 0.0f) ? 100 - Mathf.RoundToInt( (productInfo.GetPrice() / price)*100.0f ) : 0;
 
       m_RebateLabel.text= "<size=+20>" + percent + "%</size> " + Singleton<LocalizationManager>.Instance.GetString (LocID.id_Shop_Discount);
     }
