@@ -141,7 +141,7 @@ public class HTMLReader
 					// The timestamp is divided by 1000 and then passed to AddMilliseconds, so the
 					// value read is treated as microseconds since 1970.
 					double d = timestamp / 1000.0;
-					dateTime = new System.DateTime(1970, 1, 1).AddMilliseconds( d ).ToLocalTime();
+					dateTime = new DateTime(1970, 1, 1).AddMilliseconds( d ).ToLocalTime();
 				}
 			}
 		}

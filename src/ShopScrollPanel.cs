@@ -214,7 +214,7 @@ public class ShopScrollPanel : MonoBehaviour
     Singleton<DragonManager>.Instance.RemoveGems( m_PriceGems );
     SetBought();
     string eventName = "economy.Deejay_Gems";
-    System.Collections.Generic.Dictionary<string, object> parameters = new System.Collections.Generic.Dictionary<string, object> ();
+    Dictionary<string, object> parameters = new Dictionary<string, object> ();
     Upsight.recordCustomEvent( eventName, parameters );
   }
 
