@@ -98,7 +98,7 @@ public class BreathGame: BaseTraining<BreathGame>
                         yield return new WaitForSeconds(0.5f);
                         if (TutorialManager.Instance.m_CurrentAction == TutorialAction.TapBalloon || TutorialManager.Instance.m_CurrentAction == TutorialAction.TapPinata)
                         {
-                            Difficulty l_Diff = (Difficulty)(TutorialManager.Instance.m_CurrentAction == TutorialAction.TapBalloon ? 0 : 1);
+                            Difficulty l_Diff = TutorialManager.Instance.m_CurrentAction == TutorialAction.TapBalloon ? Difficulty.Easy : Difficulty.Medium;
                             BreathTutorial.m_GameItem = SpawnItem(l_Diff);
                         }
                     }
