@@ -17,11 +17,11 @@ public class RaftHUDWindow : DRAVATRO_LayerWindow.Window
     {
         base.Awake();
 
-        MessageManager.AddListener("QuitMinigame", new MessageCallback(this.QuitMinigame));
-        MessageManager.AddListener("ResultClose", new MessageCallback(this.ResultClose));
-        MessageManager.AddListener("DisableHUD", new MessageCallback(this.DisableHUD));
-        MessageManager.AddListener("GamePaused", new MessageCallback(this.GamePaused));
-        MessageManager.AddListener("GameUnpaused", new MessageCallback(this.GameUnpaused));
+        MessageManager.AddListener("QuitMinigame", QuitMinigame);
+        MessageManager.AddListener("ResultClose", ResultClose);
+        MessageManager.AddListener("DisableHUD", DisableHUD);
+        MessageManager.AddListener("GamePaused", GamePaused);
+        MessageManager.AddListener("GameUnpaused", GameUnpaused);
     }
 
     //  -------------------------------------------------------------------------------
@@ -29,11 +29,11 @@ public class RaftHUDWindow : DRAVATRO_LayerWindow.Window
     {
         // Removal passes fresh delegates to the same instance methods; delegate equality matches
         // on target and method, so these unsubscribe the ones added in Awake.
-        MessageManager.RemoveListener("QuitMinigame", new MessageCallback(this.QuitMinigame));
-        MessageManager.RemoveListener("ResultClose", new MessageCallback(this.ResultClose));
-        MessageManager.RemoveListener("DisableHUD", new MessageCallback(this.DisableHUD));
-        MessageManager.RemoveListener("GamePaused", new MessageCallback(this.GamePaused));
-        MessageManager.RemoveListener("GameUnpaused", new MessageCallback(this.GameUnpaused));
+        MessageManager.RemoveListener("QuitMinigame", QuitMinigame);
+        MessageManager.RemoveListener("ResultClose", ResultClose);
+        MessageManager.RemoveListener("DisableHUD", DisableHUD);
+        MessageManager.RemoveListener("GamePaused", GamePaused);
+        MessageManager.RemoveListener("GameUnpaused", GameUnpaused);
     }
 
     //  -------------------------------------------------------------------------------
