@@ -16,7 +16,7 @@ public class BreathDragon : BaseDragon
     /// </summary>
     float m_DistanceCam;
 
-    Vector2 m_TempPos;
+    Vector2 m_SmoothedPos;
 
     PlayAnimator m_CurrentFX, m_CurrentImpactFX;
     PlayAnimator m_BreathFX1, m_BreathImpactFX1;
@@ -49,9 +49,9 @@ public class BreathDragon : BaseDragon
     {
         // Smooths the aim. At 60 fps it closes about 8% of the gap per frame, and it is normalised
         // to a 0 to 1 screen fraction for the animator.
-        m_TempPos = Vector2.Lerp(m_TempPos, i_Position, 5 * Time.deltaTime);
-        m_Animator.SetFloat(m_BreathDirectionX, m_TempPos.x / Screen.width);
-        m_Animator.SetFloat(m_BreathDirectionY, m_TempPos.y / Screen.height);
+        m_SmoothedPos = Vector2.Lerp(m_SmoothedPos, i_Position, 5 * Time.deltaTime);
+        m_Animator.SetFloat(m_BreathDirectionX, m_SmoothedPos.x / Screen.width);
+        m_Animator.SetFloat(m_BreathDirectionY, m_SmoothedPos.y / Screen.height);
         // The impact follows the raw finger position, not the smoothed one.
         m_CurrentImpactFX.position = Camera.main.ScreenToWorldPoint((Vector3)i_Position + Vector3.forward * m_DistanceCam);
     }

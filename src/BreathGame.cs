@@ -238,7 +238,7 @@ public class BreathGame: BaseTraining<BreathGame>
         return go.transform;
     }
 
-	void SpawnBottom(BreathGem i_Rigid)
+	void SpawnBottom(BreathGem i_Gem)
     {
         Vector3 l_Pos1 = InsideBounds(m_BottomArea);
         // The aim point is within one unit of the start, so bottom throws go up almost vertically.
@@ -246,17 +246,17 @@ public class BreathGame: BaseTraining<BreathGame>
 
         float l_Height = UnityEngine.Random.Range(m_ReceptionArea.min.y, m_ReceptionArea.max.y);
 
-        i_Rigid.Init(l_Pos1, ProjectileMath.GetVelocityFromHeight(l_Pos1, l_Pos2, l_Height));
+        i_Gem.Init(l_Pos1, ProjectileMath.GetVelocityFromHeight(l_Pos1, l_Pos2, l_Height));
     }
 
-    void SpawnSides(BreathGem i_Rigid, Bounds i_Start, Bounds i_End)
+    void SpawnSides(BreathGem i_Gem, Bounds i_Start, Bounds i_End)
     {
         Vector3 l_Pos1 = InsideBounds(i_Start);
         Vector3 l_Pos2 = InsideBounds(i_End);
 
         float l_Height = UnityEngine.Random.Range(m_ReceptionArea.min.y, m_ReceptionArea.max.y);
 
-        i_Rigid.Init(l_Pos1, ProjectileMath.GetVelocityFromHeight(l_Pos1, l_Pos2, l_Height));
+        i_Gem.Init(l_Pos1, ProjectileMath.GetVelocityFromHeight(l_Pos1, l_Pos2, l_Height));
     }
 
     /// <summary>

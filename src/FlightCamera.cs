@@ -92,9 +92,9 @@ public class FlightCamera : Singleton<FlightCamera>
 		}
 	}
 
-	public void RegisterDragon (FlightDragon i_Drag)
+	public void RegisterDragon (FlightDragon i_Dragon)
 	{
-		m_Dragon = i_Drag;
+		m_Dragon = i_Dragon;
 		m_DragonTrans = m_Dragon.transform;
 	}
 

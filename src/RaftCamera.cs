@@ -71,8 +71,8 @@ public class RaftCamera : Singleton<RaftCamera> {
         m_Dragon.SetTarget(RaftGame.Instance.GetActualLanePosition());
     }
 
-    private void PoolFX(GameObject m_Object) {
-        PoolManager.Instance.PoolObject(m_Object);
+    private void PoolFX(GameObject i_Object) {
+        PoolManager.Instance.PoolObject(i_Object);
     }
 
     private bool m_FirstInput = true;
@@ -106,8 +106,8 @@ public class RaftCamera : Singleton<RaftCamera> {
     private void InputRelease() {
     }
 
-    public void RegisterDragon(RaftDragon i_Drag) {
-        m_Dragon = i_Drag;
+    public void RegisterDragon(RaftDragon i_Dragon) {
+        m_Dragon = i_Dragon;
         m_DragonTrans = m_Dragon.transform;
     }
 
