@@ -8,7 +8,7 @@ public class FlightHUDWindow : Window
 {
     #region attributes
 
-    [Header("BreathHUDWindow")]
+    [Header("FlightHUDWindow")]
     public TMPro.TextMeshProUGUI m_GemsLabel;
     public TMPro.TextMeshProUGUI m_TimerLabel;
     public UnityEngine.UI.Image m_ProgressBar;
