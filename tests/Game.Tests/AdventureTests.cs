@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Adventures (issue 11, jobs 31-34): the map from Nurture, an offer started, ended by its time or
+/// Adventures: the map from Nurture, an offer started, ended by its time or
 /// skipped with gems, its XP collected. An adventure ends on DateTime.Now, which frames do not
 /// move: a test sets the end time through the adventure's own state.
 /// </summary>

@@ -11,8 +11,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The daily reward and the magic egg (jobs 35, 36) against the time server started here, and the
-/// reminders set on pause (job 43). A new server day is an older stamp in the dragon's DailyInfo.
+/// The daily reward and the magic egg against the time server started here, and the
+/// reminders set on pause. A new server day is an older stamp in the dragon's DailyInfo.
 /// </summary>
 public class DailyTests : GameTest, IDisposable
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Fashion and landscaping bought with gems (issue 10, jobs 28-29), from the HUD as the player
+/// Fashion and landscaping bought with gems, from the HUD as the player
 /// does it; the end of the HUD's out-animation and of the item list's are sent by name.
 /// </summary>
 public class FashionTests : GameTest

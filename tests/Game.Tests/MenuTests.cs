@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7, jobs 2-12: the selector's popups and fold-out menu, through their own handlers.
+/// The main menu: the selector's popups and fold-out menu, through their own handlers.
 /// </summary>
 public class MenuTests : GameTest
 {
@@ -101,7 +101,7 @@ public class MenuTests : GameTest
 	{
 		Boot();
 		TapTwice("Nevermore_EggSelector(Clone)");
-		// One frame: the selector has closed and the transition is up (the Shop scene is another issue's).
+		// One frame: the selector has closed and the transition is up (the Shop scene is ShopTests').
 		Run("wait");
 		Assert.Equal(Gameflow.GameState.Shop, LoadingWindow.m_NextState);
 		Assert.Equal(SceneID.ID.Shop, LoadingWindow.m_NextScene);

@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The mini-games (issue 9): flight, breath and raft from the HUD to their result and back to
+/// The mini-games: flight, breath and raft from the HUD to their result and back to
 /// Nurture, where the gems won are paid; pause, resume and quit. Animation Events are sent by name.
 /// </summary>
 public class MinigameTests : GameTest

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Choosing a dragon (issue 7, job 1) and the Nurture jobs of the Gameplay scene (issue 8), driven
+/// Choosing a dragon and the Nurture activities of the Gameplay scene, driven
 /// as the host does; Animation Events are sent by name.
 /// </summary>
 public class NurtureTests : GameTest

@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 14: the Halloween occasion (job 30), the update-app popup (job 44), the back key and the
-/// debug keys left in the build (job 46).
+/// The Halloween occasion, the update-app popup, the back key and the debug keys left in the
+/// build.
 /// </summary>
 public class RemainingTests : GameTest
 {

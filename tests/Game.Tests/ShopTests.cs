@@ -10,8 +10,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 13, jobs 37-41 and the ads: the shop opened from the selector and the HUD, gems, the store
-/// stand-in behind the age gate, restore, purchase info. Also issue 3's transition test and issue 4's
+/// The shop and the ads: the shop opened from the selector and the HUD, gems, the store
+/// stand-in behind the age gate, restore, purchase info. Also the state transition from Nurture and a
 /// refused purchase, which go through the shop.
 /// </summary>
 public class ShopTests : GameTest
