@@ -25,7 +25,7 @@ public class Collectable : MonoBehaviour
 	StateMachine m_SM;
 	Rigidbody m_Rigidbody;
 	CollectableSpawner m_Spawner;
-	Transform m_DragTransform;
+	Transform m_DragonTransform;
 	Transform m_NurtureCamera;
 	float m_CollectSpeed = 15.0f;
 	float m_CollectScaleSpeed = 1.0f;
@@ -89,7 +89,7 @@ public class Collectable : MonoBehaviour
 	{
 		if (!object.Equals(this, null) &&
 			Singleton<TutorialManager>.Exists () &&
-			m_DragTransform != null && 
+			m_DragonTransform != null && 
 			m_Rigidbody != null)
 		{
 			if( !Singleton<TutorialManager>.Instance.InTutorial() && 
@@ -105,7 +105,7 @@ public class Collectable : MonoBehaviour
 
 				// The squared distance is under 0.5, so the dragon collects anything within about
 				// 0.71 units.
-				if( (transform.position - m_DragTransform.position).sqrMagnitude < 0.5f )
+				if( (transform.position - m_DragonTransform.position).sqrMagnitude < 0.5f )
 				{
 					Collect ();
 				}
@@ -228,8 +228,8 @@ public class Collectable : MonoBehaviour
 		m_Spawner = i_Spawner;
 		m_Timer = 0.0f;
 		m_TouchedFloor = false;
-		m_DragTransform = Singleton<Dragon>.Instance.transform;
-		m_SM.SetState (0);
+		m_DragonTransform = Singleton<Dragon>.Instance.transform;
+		m_SM.SetState ((int)State.None);
 	}
 
 	public bool IsCollected()
@@ -304,7 +304,7 @@ public class Collectable : MonoBehaviour
 				break;
 			}
 
-			m_SM.SetState (0);
+			m_SM.SetState ((int)State.None);
 			transform.localScale = Vector3.one;
 
 			Singleton<PoolManager>.Instance.PoolObject( gameObject );
