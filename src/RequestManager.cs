@@ -57,7 +57,7 @@ public class RequestManager : Singleton<RequestManager>
     
     private bool m_SuccessShown;
 
-    public OnRequestAsked m_ResquestAskedCallbacks;
+    public OnRequestAsked m_RequestAskedCallbacks;
     public OnRequestStopped m_RequestStoppedCallbacks;
 
     //StateMachine
@@ -144,7 +144,7 @@ public class RequestManager : Singleton<RequestManager>
         
         m_SM.AddState((int)State.Show);
         m_SM.AddCallback((int)State.Show, DRAVATRO_StateMachine.StateMachine.CallbackType.LOAD, Enter_Show);
-        m_SM.AddCallback((int)State.Show, DRAVATRO_StateMachine.StateMachine.CallbackType.UPDATE, LateUpdate_Show);
+        m_SM.AddCallback((int)State.Show, DRAVATRO_StateMachine.StateMachine.CallbackType.UPDATE, Update_Show);
         m_SM.AddCallback((int)State.Show, DRAVATRO_StateMachine.StateMachine.CallbackType.UNLOAD, Exit_Show);
         
         m_SM.AddState((int)State.Activity);
@@ -344,10 +344,10 @@ public class RequestManager : Singleton<RequestManager>
             {
                 adventureEnable = false;
             }
-            bool rideHorseEnable = true;
+            bool raftEnable = true;
             if (DragonManager.Instance.CurrentDragon.CurrentLevel < 9)
             {
-                rideHorseEnable = false;
+                raftEnable = false;
             }
 
             do
@@ -365,7 +365,7 @@ public class RequestManager : Singleton<RequestManager>
                    (newRequest == (int)RequestType.Landscaping && !landscapingEnable) ||
                    (newRequest == (int)RequestType.Fashion && !fashionEnable) ||
                    (newRequest == (int)RequestType.Adventure && !adventureEnable) ||
-                   (newRequest == (int)RequestType.Raft && !rideHorseEnable));
+                   (newRequest == (int)RequestType.Raft && !raftEnable));
 
             m_CurrentRequest = (RequestType)newRequest;
         }
@@ -383,13 +383,13 @@ public class RequestManager : Singleton<RequestManager>
         AudioManager.Instance.Play(AudioID_Global.ui_request, null);
 
         TutorialManager.Instance.RequestAsked(m_CurrentRequest);
-        if (m_ResquestAskedCallbacks != null)
+        if (m_RequestAskedCallbacks != null)
         {
-            m_ResquestAskedCallbacks(m_CurrentRequest);
+            m_RequestAskedCallbacks(m_CurrentRequest);
         }
     }
 
-    void LateUpdate_Show()
+    void Update_Show()
     {
         if (!m_ForceShow)
         {
