@@ -637,11 +637,11 @@ public class HUDWindow : Window
 	{
 		Rect menuRect = m_BaseMenu.GetComponent<RectTransform>().rect;
 		// This keeps the menu's current vertical position.
-		float xPos = m_BaseMenu.transform.localPosition.y;
+		float yPos = m_BaseMenu.transform.localPosition.y;
 		// Sliding the menu to +width/4 brings the minigame section to the centre. With a 2160-wide
 		// menu that is x = +540, so the section at -540 lands on 0. This only holds while the
 		// layout from Start is kept.
-		m_BaseMenu.GetComponent<MenuSlider> ().MoveTo (new Vector3 (menuRect.width / 4.0f, xPos, 0.0f));
+		m_BaseMenu.GetComponent<MenuSlider> ().MoveTo (new Vector3 (menuRect.width / 4.0f, yPos, 0.0f));
 		m_MinigamesShowing = true;
 
 		TutorialManager.Instance.ActionCompleted (TutorialAction.MinigameBtnPressed);
@@ -650,8 +650,8 @@ public class HUDWindow : Window
 	public void OnClick_Back()
 	{
 		Rect menuRect = m_BaseMenu.GetComponent<RectTransform>().rect;
-		float xPos = m_BaseMenu.transform.localPosition.y;
-		m_BaseMenu.GetComponent<MenuSlider> ().MoveTo (new Vector3 (-menuRect.width / 4.0f, xPos, 0.0f));
+		float yPos = m_BaseMenu.transform.localPosition.y;
+		m_BaseMenu.GetComponent<MenuSlider> ().MoveTo (new Vector3 (-menuRect.width / 4.0f, yPos, 0.0f));
 		m_MinigamesShowing = false;
 
 		TutorialManager.Instance.ActionCompleted (TutorialAction.MinigameBtnPressed);

@@ -81,13 +81,13 @@ public class NurtureCamera : Singleton<NurtureCamera> {
         Gameflow.Instance.RegisterCallback(Gameflow.GameState.Nurture, Gameflow.CallbackType.Enter, EnterNurture);
 
         //Resize the camera bounds + size
-        float x = Screen.height / 2f;
+        float y = Screen.height / 2f;
         // Distance from the camera to the scene plane, in front of the camera whichever side of the
         // scene it stands, so the two points below are the world x of the left and right screen
         // edges at scene depth.
         float z = Mathf.Abs(transform.position.z - m_SceneBounds.center.z);
-        Vector3 worldPointMin = Camera.main.ScreenToWorldPoint(new Vector3(0f, x, z));
-        Vector3 worldPointMax = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, x, z));
+        Vector3 worldPointMin = Camera.main.ScreenToWorldPoint(new Vector3(0f, y, z));
+        Vector3 worldPointMax = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, y, z));
 
         // Widens the scene bounds by half the visible width on each side. For example, scene x
         // -5..5 with a visible width of 8 gives camera x -9..9.
