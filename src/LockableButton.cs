@@ -46,15 +46,14 @@ public class LockableButton : MonoBehaviour
         if (m_Button != null)
             if (m_Button.disabled)
             {
-                var txt = m_LevelText;
                 // The required level is read from the label text, so it must hold only an integer;
                 // other text throws FormatException.
-                int levelText = System.Convert.ToInt32(txt.text);
+                int requiredLevel = System.Convert.ToInt32(m_LevelText.text);
                 // CurrentLevel is treated as zero-based; adding one compares it with the one-based
                 // number on the button, so level index 4 unlocks a button showing 5.
                 int playerLevel = i_Level + 1;
 
-                if (playerLevel >= levelText)
+                if (playerLevel >= requiredLevel)
                 {
                     Unlock();
                 }

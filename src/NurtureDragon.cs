@@ -61,7 +61,7 @@ public class NurtureDragon : BaseDragon {
     float m_Distance = 0f;
     float m_TargetDirection = 0f;
 
-    float m_StartTime, m_LastStrokeTime;
+    float m_StartTime, m_TimeSinceStroke;
 
     StateMachine m_SM;
     Vector3 m_Target;
@@ -403,8 +403,8 @@ public class NurtureDragon : BaseDragon {
 
             // Each stroke resets this in ApplyRub, so 0.5 s without a stroke ends the rub as
             // failed.
-            m_LastStrokeTime += Time.deltaTime;
-            if (m_LastStrokeTime >= 0.5f) {
+            m_TimeSinceStroke += Time.deltaTime;
+            if (m_TimeSinceStroke >= 0.5f) {
                 QuitRub(false);
             }
 
@@ -431,7 +431,7 @@ public class NurtureDragon : BaseDragon {
             m_SM.SetState((int)State.Rub);
         }
         // Reset even when Rub wasn't entered, so strokes during an ongoing rub keep it alive.
-        m_LastStrokeTime = 0;
+        m_TimeSinceStroke = 0;
     }
 
     public void QuitRub(bool i_Complete) {

@@ -9,7 +9,7 @@ public class ShadowDragon : GameItem {
     public float m_MaxHeight = 0.75f;
 
     //Cache
-    float m_DefaultValue = 0f;
+    float m_DefaultAlpha = 0f;
     private Vector3 m_Offset;
     private Vector3 m_Pos = new Vector3(0f, 0.0175f, 0f);
     private Color m_Color = new Color(1f, 1f, 1f);
@@ -18,7 +18,7 @@ public class ShadowDragon : GameItem {
 
     void Awake() {
         m_Transform = transform;
-        m_DefaultValue = m_Sprite.color.a;
+        m_DefaultAlpha = m_Sprite.color.a;
     }
 
     public override void AddInBone(Transform i_Bone) {
@@ -49,7 +49,7 @@ public class ShadowDragon : GameItem {
         float clampedHeight = Mathf.Clamp(m_Bone.position.y, 0f, m_MaxHeight);
 
         //Alpha
-        m_Color.a = m_DefaultValue * (m_MaxHeight - clampedHeight);
+        m_Color.a = m_DefaultAlpha * (m_MaxHeight - clampedHeight);
         m_Sprite.color = m_Color;
 
         //Scale 
