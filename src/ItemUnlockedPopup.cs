@@ -97,16 +97,16 @@ public class ItemUnlockedPopup : DRAVATRO_LayerWindow.Window
 
     public void LoadFashion()
     {
-        foreach(var dUserData in Singleton<DragonManager>.Instance.FashionData.m_Fashions)
+        foreach(var l_Data in Singleton<DragonManager>.Instance.FashionData.m_Fashions)
         {
             // Every matching entry is instantiated, and m_Item keeps the last one, so a second
             // daily-reward item would add an extra model but grant only the last.
-            if(dUserData.m_Pack == FashionPack.DailyReward)
+            if(l_Data.m_Pack == FashionPack.DailyReward)
             {
-                m_Item = dUserData;
-                var dGO = dUserData.m_Asset.Instantiate();
-                dGO.GetComponent<GameItem>().AddInIcon(m_Icon.transform, dUserData);
-                dGO.transform.localScale = new Vector3(200, 200, 200);
+                m_Item = l_Data;
+                var l_Go = l_Data.m_Asset.Instantiate();
+                l_Go.GetComponent<GameItem>().AddInIcon(m_Icon.transform, l_Data);
+                l_Go.transform.localScale = new Vector3(200, 200, 200);
             }
         }
 
@@ -116,17 +116,17 @@ public class ItemUnlockedPopup : DRAVATRO_LayerWindow.Window
 
     public void LoadLandscaping()
     {
-        foreach (var dUserData in Singleton<DragonManager>.Instance.LandscapingData.m_Landscapings)
+        foreach (var l_Data in Singleton<DragonManager>.Instance.LandscapingData.m_Landscapings)
         {
-            if (dUserData.m_Pack == FashionPack.DailyReward)
+            if (l_Data.m_Pack == FashionPack.DailyReward)
             {
-                m_Item = dUserData;
-                var dGO = dUserData.m_Asset.Instantiate();
+                m_Item = l_Data;
+                var l_Go = l_Data.m_Asset.Instantiate();
                 // Decorations are passed no fashion data, unlike outfits.
-                dGO.GetComponent<LandscapingItem>().AddInIcon(m_Icon.transform, (FashionDatas.Data)null);
-                m_Icon.transform.position = dGO.transform.position;
+                l_Go.GetComponent<LandscapingItem>().AddInIcon(m_Icon.transform, (FashionDatas.Data)null);
+                m_Icon.transform.position = l_Go.transform.position;
                 // Decorations use a scale of 90 against 200 for outfits.
-                dGO.transform.localScale = new Vector3(90, 90, 90);
+                l_Go.transform.localScale = new Vector3(90, 90, 90);
             }
         }
 
@@ -140,13 +140,13 @@ public class ItemUnlockedPopup : DRAVATRO_LayerWindow.Window
         {
             // The cast matches the list LoadFashion or LoadLandscaping used for this m_Type; if no
             // entry matched, m_Item is null and the field access throws.
-            FashionDatas.Data dUserData = (FashionDatas.Data)m_Item;
-            Singleton<DragonManager>.Instance.BuyItem(dUserData.m_UniqueID, true);
+            FashionDatas.Data l_Data = (FashionDatas.Data)m_Item;
+            Singleton<DragonManager>.Instance.BuyItem(l_Data.m_UniqueID, true);
         }
         else if(m_Type == ItemType.Landscaping)
         {
-            LandscapingDatas.Data dUserData = (LandscapingDatas.Data)m_Item;
-            Singleton<DragonManager>.Instance.BuyLandscapingItem(dUserData.m_UniqueID);
+            LandscapingDatas.Data l_Data = (LandscapingDatas.Data)m_Item;
+            Singleton<DragonManager>.Instance.BuyLandscapingItem(l_Data.m_UniqueID);
         }
     }
 

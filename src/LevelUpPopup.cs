@@ -140,13 +140,13 @@ public class LevelUpPopup : Window
 
 		int l_Level = Singleton<DragonManager>.Instance.CurrentDragon.m_LevelUps[0];
 
-		foreach( FashionDatas.Data l_Chest in Singleton<DragonManager>.Instance.FashionData.m_Fashions )
+		foreach( FashionDatas.Data l_Data in Singleton<DragonManager>.Instance.FashionData.m_Fashions )
 		{
-			if( l_Chest.m_HasOwner 
-				&& l_Chest.m_Owner == Singleton<DragonManager>.Instance.CurrentDragon.m_DragonID 
-				&& Singleton<DragonManager>.Instance.FashionData.GetShopInfo( l_Chest.m_Type, l_Chest.m_FashionPosition ).m_Level == l_Level )
+			if( l_Data.m_HasOwner 
+				&& l_Data.m_Owner == Singleton<DragonManager>.Instance.CurrentDragon.m_DragonID 
+				&& Singleton<DragonManager>.Instance.FashionData.GetShopInfo( l_Data.m_Type, l_Data.m_FashionPosition ).m_Level == l_Level )
 			{
-				l_Retval.Add( l_Chest );
+				l_Retval.Add( l_Data );
 			}
 		}
 
@@ -164,7 +164,7 @@ public class LevelUpPopup : Window
 	}
 
 	//=================================================
-	public bool OnSelectItem( FashionDatas.Data i_ID )
+	public bool OnSelectItem( FashionDatas.Data i_Data )
 	{
 		// Only the first pick counts, and only before any closing button. It completes the
 		// level-up, then buys the item, then saves. Returns false when the pick is ignored.
@@ -172,7 +172,7 @@ public class LevelUpPopup : Window
 		{
 			m_FashionChosen = true;
 			Singleton<DragonManager>.Instance.CompleteLevelUp();
-			Singleton<DragonManager>.Instance.BuyItem( i_ID.m_UniqueID, true );
+			Singleton<DragonManager>.Instance.BuyItem( i_Data.m_UniqueID, true );
 			Singleton<TutorialManager>.Instance.ActionCompleted( TutorialAction.ChooseItem, 0.0f );
 			Singleton<SaveGameManager>.Instance.SaveAllData();
 			Singleton<VOManager>.Instance.PlayGeneric( DRAVATRO_Audio.AudioID_Global.id_Surprise );
