@@ -73,7 +73,7 @@ public class DragonManager : Singleton<DragonManager>
 		{
 			// Example: 25 XP against a threshold of 100 gives 0.25. The division is in floats, so
 			// a zero threshold gives infinity or NaN rather than an exception.
-			get{ return (float)m_CurrentXP / (float)Singleton<DragonManager>.Instance.m_LevelXP[CurrentLevel];}
+			get{ return (float)m_CurrentXP / Singleton<DragonManager>.Instance.m_LevelXP[CurrentLevel];}
 		}
 
 		public bool WaitingForLevelUp()

@@ -81,7 +81,7 @@ public class EggPopup : DRAVATRO_LayerWindow.Window
 
 	private GameObject LoadFX(GameObject prefab)
 	{
-		GameObject l_FX = (GameObject)Instantiate(prefab);
+		GameObject l_FX = Instantiate(prefab);
 		l_FX.transform.SetParent(transform);
 		l_FX.transform.localPosition = Vector3.zero;
 		l_FX.transform.localScale = Vector3.one;

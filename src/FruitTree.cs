@@ -17,9 +17,9 @@ public class FruitTree : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		m_EatFX = (GameObject)GameObject.Instantiate(m_EatFX);
+		m_EatFX = GameObject.Instantiate(m_EatFX);
 		m_EatFX.transform.position = Vector3.right * 1000.0f;
-		m_AppearFX = (GameObject)GameObject.Instantiate(m_AppearFX);
+		m_AppearFX = GameObject.Instantiate(m_AppearFX);
 		m_AppearFX.transform.position = Vector3.right * 1000.0f;
 
 		if (m_FruitFX != null)

@@ -282,7 +282,7 @@ public class HUDWindow : Window
 			{
 				// Each marker is made once from the prefab and reused on later activations. If no
 				// prefab is set, no marker is shown.
-				m_NewFashionItemFX = Instantiate (m_NewItemFX) as GameObject;
+				m_NewFashionItemFX = Instantiate (m_NewItemFX);
 				m_NewFashionItemFX.transform.SetParent (m_FashionBtn);
 				m_NewFashionItemFX.transform.localPosition = Vector3.zero;
 				m_NewFashionItemFX.transform.localScale = Vector3.one;
@@ -297,7 +297,7 @@ public class HUDWindow : Window
 			}
 			else if(m_NewItemFX != null)
 			{
-				m_NewLandscapingItemFX = Instantiate (m_NewItemFX) as GameObject;
+				m_NewLandscapingItemFX = Instantiate (m_NewItemFX);
 				m_NewLandscapingItemFX.transform.SetParent (m_LandscapingBtn);
 				m_NewLandscapingItemFX.transform.localPosition = Vector3.zero;
 				m_NewLandscapingItemFX.transform.localScale = Vector3.one;
@@ -314,7 +314,7 @@ public class HUDWindow : Window
 			}
 			else if(m_NewItemFX != null)
 			{
-				m_NewRaftFX = Instantiate (m_NewItemFX) as GameObject;
+				m_NewRaftFX = Instantiate (m_NewItemFX);
 				m_NewRaftFX.transform.SetParent (m_RaftBtn);
 				m_NewRaftFX.transform.localPosition = Vector3.zero;
 				m_NewRaftFX.transform.localScale = Vector3.one;
@@ -326,7 +326,7 @@ public class HUDWindow : Window
 			}
 			else if(m_NewItemFX != null)
 			{
-				m_NewGameFX = Instantiate (m_NewItemFX) as GameObject;
+				m_NewGameFX = Instantiate (m_NewItemFX);
 				m_NewGameFX.transform.SetParent (m_MinigameBtn);
 				m_NewGameFX.transform.localPosition = Vector3.zero;
 				m_NewGameFX.transform.localScale = Vector3.one;
@@ -339,7 +339,7 @@ public class HUDWindow : Window
 		TutorialPopup tutorial = (TutorialPopup)WindowManager.Instance.GetWindow (WindowID.ID.TutorialPopup);
 
 		// Without a tutorial popup the effect stays at the scene root, unparented.
-		m_MaxLevelFXObject = Instantiate (m_MaxLevelFX) as GameObject;
+		m_MaxLevelFXObject = Instantiate (m_MaxLevelFX);
 		if (tutorial != null) 
 		{
 			m_MaxLevelFXObject.transform.SetParent(tutorial.transform.FindChild("Top"));
@@ -661,7 +661,7 @@ public class HUDWindow : Window
 	{
 		// While visible, back acts like the character selector, which is still gated by
 		// HUDAvailable. It always reports the back press as handled.
-		if (base.gameObject.activeInHierarchy) 
+		if (gameObject.activeInHierarchy) 
 		{
 			OnClick_ChangeCharacter ();
 		}

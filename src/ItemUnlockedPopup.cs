@@ -123,7 +123,7 @@ public class ItemUnlockedPopup : DRAVATRO_LayerWindow.Window
                 m_Item = l_Data;
                 var l_Go = l_Data.m_Asset.Instantiate();
                 // Decorations are passed no fashion data, unlike outfits.
-                l_Go.GetComponent<LandscapingItem>().AddInIcon(m_Icon.transform, (FashionDatas.Data)null);
+                l_Go.GetComponent<LandscapingItem>().AddInIcon(m_Icon.transform, null);
                 m_Icon.transform.position = l_Go.transform.position;
                 // Decorations use a scale of 90 against 200 for outfits.
                 l_Go.transform.localScale = new Vector3(90, 90, 90);

@@ -89,7 +89,7 @@ public class LevelMaxTutorial : BaseTutorial
         ShowText(LocID.id_Tutorial_MaxLevel_01, true);
 
         // The null transform passed here plays the sound without attaching it to any object.
-        AudioManager.Instance.Play(AudioID_Global.ui_powpow, (UnityEngine.Transform)null);
+        AudioManager.Instance.Play(AudioID_Global.ui_powpow, null);
     }
     private void Enter_02()
     {
