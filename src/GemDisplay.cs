@@ -24,7 +24,7 @@ public class GemDisplay : MonoBehaviour
 	{
 		m_Animator = GetComponent<Animator>();
 		SetInstant(Singleton<DragonManager>.Instance.Gems);
-        Singleton<DragonManager>.Instance.m_OnGemsChange += new DragonManager.OnGemsChange(UpdateGems);
+        Singleton<DragonManager>.Instance.m_OnGemsChange += UpdateGems;
     }
 
 	void OnEnable()
@@ -36,7 +36,7 @@ public class GemDisplay : MonoBehaviour
 	{
         if (Singleton<DragonManager>.Exists())
         {
-            Singleton<DragonManager>.Instance.m_OnGemsChange -= new DragonManager.OnGemsChange(UpdateGems);
+            Singleton<DragonManager>.Instance.m_OnGemsChange -= UpdateGems;
         }
 	}
 

@@ -84,7 +84,7 @@ public class HUDWindow : Window
 	/// </summary>
 	protected void Start()
 	{
-		RequestManager.Instance.m_RequestAskedCallbacks += new RequestManager.OnRequestAsked (OnRequestAsked);
+		RequestManager.Instance.m_RequestAskedCallbacks += OnRequestAsked;
 		RequestManager.Instance.m_RequestStoppedCallbacks += new RequestManager.OnRequestStopped (OnRequestStopped);
 
 		if (m_BaseMenu != null) 
@@ -141,7 +141,7 @@ public class HUDWindow : Window
 		{
 			// Removing a freshly made delegate works because delegates compare equal by target and
 			// method.
-			RequestManager.Instance.m_RequestAskedCallbacks -= new RequestManager.OnRequestAsked (OnRequestAsked);
+			RequestManager.Instance.m_RequestAskedCallbacks -= OnRequestAsked;
 			RequestManager.Instance.m_RequestStoppedCallbacks -= new RequestManager.OnRequestStopped (OnRequestStopped);
 		}
 

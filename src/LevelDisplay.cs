@@ -36,8 +36,8 @@ public class LevelDisplay : MonoBehaviour
         m_Trail.gameObject.SetActive(false);
 
         SetInstant(Singleton<DragonManager>.Instance.CurrentDragon.CurrentLevel, Singleton<DragonManager>.Instance.CurrentPercXP);
-        Singleton<DragonManager>.Instance.m_OnXPChange += new DragonManager.OnXPChange(UpdateXP);
-        Singleton<DragonManager>.Instance.m_OnLevelChange += new DragonManager.OnLevelChange(UpdateLevel);
+        Singleton<DragonManager>.Instance.m_OnXPChange += UpdateXP;
+        Singleton<DragonManager>.Instance.m_OnLevelChange += UpdateLevel;
     }
 
     void OnEnable()
@@ -49,8 +49,8 @@ public class LevelDisplay : MonoBehaviour
     {
         if (Singleton<DragonManager>.Exists())
         {
-            Singleton<DragonManager>.Instance.m_OnXPChange -= new DragonManager.OnXPChange(UpdateXP);
-            Singleton<DragonManager>.Instance.m_OnLevelChange -= new DragonManager.OnLevelChange(UpdateLevel);
+            Singleton<DragonManager>.Instance.m_OnXPChange -= UpdateXP;
+            Singleton<DragonManager>.Instance.m_OnLevelChange -= UpdateLevel;
         }
     }
 
